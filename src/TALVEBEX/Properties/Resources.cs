@@ -1,0 +1,20 @@
+using System.Drawing;
+
+namespace TALVEBEX.Properties
+{
+    /// <summary>
+    /// Placeholder for the program's missing art: every image and icon the forms name is blank.
+    /// </summary>
+    internal static class Resources
+    {
+        static Bitmap Blank(int size) { return new Bitmap(size, size); }
+        static Icon BlankIcon() { return Icon.FromHandle(Blank(32).GetHicon()); }
+
+        internal static Icon UnMark1 { get { return BlankIcon(); } }
+        internal static Icon jalnonex { get { return BlankIcon(); } }
+        internal static Bitmap 图标_39 { get { return Blank(16); } }
+        internal static Bitmap 软件图标01_16 { get { return Blank(16); } }
+        internal static Bitmap 自定义开 { get { return Blank(32); } }
+        internal static Bitmap 自定义关 { get { return Blank(32); } }
+    }
+}

@@ -1,0 +1,175 @@
+using System;
+using System.Drawing;
+using System.IO.Ports;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace TALVEBEX
+{
+    /// <summary>
+    /// 所有设备窗体的基类：跨线程安全的控件读写，以及 AT 指令窗体共用的串口收发
+    /// </summary>
+    public class NormalFromClass : Form
+    {
+        public delegate void SpecialDelegate();
+        public delegate void delegatevoid();
+        public delegate void delegatestring(string str);
+        public delegate void delegateStringArry(string[] str);
+        public delegate void delegateIntStringArry(int index, string[] str);
+        public delegate void delegateIntBoolArryStringArry(int index, bool[] enable, string[] str);
+        public delegate void DelegateChangeIntStringString(int index, string str1, string str2);
+
+        #region 串口：窗体的串口与接收框
+        public string strComRecv = "";
+        protected string strError = "";
+        protected SerialPort ComPort;
+        protected Control ReceiveBox;
+
+        /// <summary>登记窗体的串口与接收框；Mono 下为该串口补上 DataReceived</summary>
+        protected void AttachPort(SerialPort port, Control receiveBox)
+        {
+            ComPort = port;
+            ReceiveBox = receiveBox;
+            SerialPump.Attach(port);
+        }
+
+        /// <summary>AT 窗体的接收：文本累积到 strComRecv 并显示</summary>
+        protected void ReceiveAtText(object sender, SerialDataReceivedEventArgs e)
+        {
+            try
+            {
+                string text = ComPort.ReadExisting();
+                strComRecv += text;
+                Printf(text);
+            }
+            catch (Exception ex)
+            {
+                Printf(ex.Message + "\r\n");
+            }
+        }
+
+        /// <summary>按端口面板的选择打开串口（校验位：无/奇/偶，停止位：1/2）</summary>
+        protected void OpenComPort(ComboBox port, ComboBox baud, ComboBox data, ComboBox parity, ComboBox stop)
+        {
+            ComPort.PortName = port.Text;
+            ComPort.BaudRate = Convert.ToInt32(baud.Text);
+            ComPort.DataBits = Convert.ToInt32(data.Text);
+            ComPort.Parity = parity.SelectedIndex == 1 ? Parity.Odd : parity.SelectedIndex == 2 ? Parity.Even : Parity.None;
+            ComPort.StopBits = stop.SelectedIndex == 1 ? StopBits.Two : StopBits.One;
+            ComPort.Open();
+        }
+
+        protected void Printf(string str)
+        {
+            AddTextBoxText(ReceiveBox, str);
+        }
+
+        protected void Printf(string str, Color color)
+        {
+            UI(ReceiveBox, () =>
+            {
+                if (ReceiveBox is RichTextBox rich)
+                {
+                    rich.SelectionStart = rich.TextLength;
+                    rich.SelectionColor = color;
+                }
+                ((TextBoxBase)ReceiveBox).AppendText(str);
+            });
+        }
+
+        protected void SerialPortWrite(string text, bool isCmd)
+        {
+            try
+            {
+                strComRecv = "";
+                if (!ComPort.IsOpen)
+                {
+                    Printf("未打开串口\r\n");
+                    return;
+                }
+                if (isCmd)
+                {
+                    text = text + "\r\n";
+                }
+                ComPort.Write(text);
+                Printf(text);
+            }
+            catch (Exception ex)
+            {
+                Printf(ex.ToString() + "\r\n");
+            }
+        }
+
+        protected bool AtCmdIsOK(string cmpStr, int millisecond)
+        {
+            while (millisecond > 0)
+            {
+                Thread.Sleep(100);
+                millisecond = millisecond - 100;
+                if (strComRecv.IndexOf(cmpStr) >= 0)
+                {
+                    Thread.Sleep(50);
+                    return true;
+                }
+                else if (!ComPort.IsOpen)
+                {
+                    return false;
+                }
+            }
+            return false;
+        }
+        #endregion
+
+        #region 跨线程控件操作
+        static void UI(Control control, Action action)
+        {
+            if (control.InvokeRequired)
+            {
+                control.Invoke(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        static T UI<T>(Control control, Func<T> func)
+        {
+            return control.InvokeRequired ? (T)control.Invoke(func) : func();
+        }
+
+        public void LoadTextBoxText(Control control, string text) { UI(control, () => control.Text = text); }
+        public void AddTextBoxText(Control control, string text) { UI(control, () => ((TextBoxBase)control).AppendText(text)); }
+        public int GetTextBoxTextLen(Control control) { return UI(control, () => control.Text.Length); }
+        public void LoadComboBoxText(ComboBox control, string text) { UI(control, () => control.Text = text); }
+        public string GetComboBoxText(Control control) { return UI(control, () => control.Text); }
+        public int GetComboBoxSelectedIndex(ComboBox control) { return UI(control, () => control.SelectedIndex); }
+        public void AddComboBoxItem(ComboBox control, object item) { UI(control, () => control.Items.Add(item)); }
+        public void LoadComboBoxEnabled(Control control, bool state) { UI(control, () => control.Enabled = state); }
+        public void LoadButtonEnabled(Control control, bool state) { UI(control, () => control.Enabled = state); }
+        public void LoadTextBoxEnabled(Control control, bool state) { UI(control, () => control.Enabled = state); }
+        public void LoadPanelVisiable(Control control, bool state) { UI(control, () => control.Visible = state); }
+        public void LoadCheckBoxChecked(CheckBox control, bool state) { UI(control, () => control.Checked = state); }
+        public void LoadButtonImage(ButtonBase control, Image image) { UI(control, () => control.Image = image); }
+        public void LoadPictureBoxImage(PictureBox control, Image image) { UI(control, () => control.Image = image); }
+
+        public void LoadComboBoxSelectedIndex(ComboBox control, int index)
+        {
+            UI(control, () => control.SelectedIndex = index);
+        }
+
+        /// <summary>index 超出 0..maxIndex 的读数不载入</summary>
+        public void LoadComboBoxSelectedIndex(ComboBox control, int index, int maxIndex)
+        {
+            if (index >= 0 && index <= maxIndex)
+            {
+                LoadComboBoxSelectedIndex(control, index);
+            }
+        }
+
+        /// <summary>Blocking…：在界面线程上执行完才返回</summary>
+        public void BlockingLoadComboBoxSelectedIndex(ComboBox control, int index) { control.Invoke(new Action(() => control.SelectedIndex = index)); }
+        public void BlockingLoadButtonText(Control control, string text) { control.Invoke(new Action(() => control.Text = text)); }
+        #endregion
+    }
+}

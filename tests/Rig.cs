@@ -1,0 +1,102 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TALVEBEX.Tests
+{
+    /// <summary>
+    /// A device on a pty pair (socat + stubs/simulator.py) and the program's chooser on a UI thread.
+    /// Start(model) opens the model's form through the chooser, as a user does.
+    /// </summary>
+    public sealed class Rig : IDisposable
+    {
+        static int next = 40;
+        static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
+        readonly Process socat, simulator;
+        public readonly string PortName;
+        public Program Chooser;
+        public Form Form;
+
+        public Rig(string model)
+        {
+            int n = Interlocked.Increment(ref next);
+            PortName = "/dev/ttyUSB" + n;
+            string device = "/tmp/talvebex-device" + n;
+            socat = Process.Start("socat", $"pty,raw,echo=0,link={PortName} pty,raw,echo=0,link={device}");
+            WaitFor(() => File.Exists(PortName) && File.Exists(device), 5000);
+            string mode = model == "LTE443" ? "modbus" : "at " + model;
+            simulator = Process.Start("python3", $"{Stubs}/simulator.py {device} {mode}");
+            Thread.Sleep(300);
+            var ready = new ManualResetEvent(false);
+            var ui = new Thread(() =>
+            {
+                Chooser = new Program();
+                Chooser.Show();
+                ready.Set();
+                Application.Run();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            ready.WaitOne();
+            Form = Ui(() => Chooser.Choose(model));
+        }
+
+        public void Ui(Action action) { Chooser.Invoke(action); }
+        public T Ui<T>(Func<T> func) { return (T)Chooser.Invoke(func); }
+
+        /// <summary>The form's field of that name (a control, or anything the form holds)</summary>
+        public T Get<T>(string name)
+        {
+            return (T)Form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+        }
+
+        public string Text(string control) { return Ui(() => Get<Control>(control).Text); }
+        public void SetText(string control, string text) { Ui(() => Get<Control>(control).Text = text); }
+
+        /// <summary>Raises the control's Click, as a user's click does</summary>
+        public void Click(string control)
+        {
+            Ui(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get<Control>(control), new object[] { EventArgs.Empty }));
+        }
+
+        /// <summary>Chooses this rig's port in the port panel and presses the open button</summary>
+        public void OpenPort(string combo = "comboBox_comport", string button = "OPenPort")
+        {
+            Ui(() =>
+            {
+                var ports = Get<ComboBox>(combo);
+                if (!ports.Items.Contains(PortName)) ports.Items.Add(PortName);
+                ports.SelectedItem = PortName;
+            });
+            Click(button);
+            Assert.True(WaitFor(() => Ui(() => Get<System.IO.Ports.SerialPort>("serialPort1").IsOpen), 5000), "port did not open");
+        }
+
+        public static bool WaitFor(Func<bool> condition, int milliseconds)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < milliseconds)
+            {
+                if (condition()) return true;
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); Application.ExitThread(); }); } catch (Exception) { }
+            foreach (var p in new[] { simulator, socat })
+            {
+                try { p.Kill(); p.WaitForExit(); } catch (Exception) { }
+            }
+        }
+    }
+}
