@@ -16,7 +16,7 @@ namespace TALVEBEX.Tests
     /// </summary>
     public sealed class Rig : IDisposable
     {
-        static int next = 40;
+        static int next = int.Parse(Environment.GetEnvironmentVariable("TALVEBEX_TTY_BASE") ?? "40");
         static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
         readonly Process socat, simulator;
         public readonly string PortName;
