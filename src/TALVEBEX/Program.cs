@@ -11,6 +11,7 @@ namespace TALVEBEX
         public static readonly Dictionary<string, Func<Form>> Models = new Dictionary<string, Func<Form>>
         {
             
+            { "LAN460NEW", () => new LAN460NEW() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();
