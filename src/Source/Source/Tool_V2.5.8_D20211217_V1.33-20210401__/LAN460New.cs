@@ -429,7 +429,6 @@ namespace TALVEBEX
             try
             {
                 IAsyncResult ar = OPenPort.BeginInvoke(new SpecialDelegate(ChooseProductFunction));
-                OPenPort.EndInvoke(ar);
             }
             catch (Exception err)
             {
