@@ -10,6 +10,7 @@ namespace TALVEBEX
         /// <summary>型号（窗体类名）与其窗体</summary>
         public static readonly Dictionary<string, Func<Form>> Models = new Dictionary<string, Func<Form>>
         {
+            { "WifiF1", () => new WifiF1() },
             
         };
 

@@ -7,7 +7,7 @@ namespace TALVEBEX.Properties
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
-        [UserScopedSetting, DefaultSettingValue("0")] public int ComBaudRate_WifiF1_Save { get { return (int)this["ComBaudRate_WifiF1_Save"]; } set { this["ComBaudRate_WifiF1_Save"] = value; } }
+        [UserScopedSetting, DefaultSettingValue("8")] public int ComBaudRate_WifiF1_Save { get { return (int)this["ComBaudRate_WifiF1_Save"]; } set { this["ComBaudRate_WifiF1_Save"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int ComParity { get { return (int)this["ComParity"]; } set { this["ComParity"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int ComData { get { return (int)this["ComData"]; } set { this["ComData"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int ComStop { get { return (int)this["ComStop"]; } set { this["ComStop"] = value; } }
