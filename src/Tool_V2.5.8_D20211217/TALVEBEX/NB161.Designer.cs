@@ -35,11 +35,14 @@ namespace TALVEBEX
 			return c;
 		}
 
-		static T Add<T>(Control parent, string label, T c) where T : Control
+		/// <summary>一个标签加一个输入控件，成对放入 parent</summary>
+		static T Add<T>(Control parent, string label, T c, int labelWidth = 110) where T : Control
 		{
-			parent.Controls.Add(new Label { Text = label, Width = 110, TextAlign = ContentAlignment.MiddleRight, Margin = new Padding(3, 4, 0, 0) });
-			if (c.Width > 150 || c is TextBox) c.Width = 150;
-			parent.Controls.Add(c);
+			var pair = new FlowLayoutPanel { AutoSize = true, Margin = new Padding(0), WrapContents = false };
+			pair.Controls.Add(new Label { Text = label, Width = labelWidth, TextAlign = ContentAlignment.MiddleRight, Margin = new Padding(3, 4, 0, 0) });
+			if (c is TextBox) c.Width = 150;
+			pair.Controls.Add(c);
+			parent.Controls.Add(pair);
 			return c;
 		}
 
@@ -132,14 +135,14 @@ namespace TALVEBEX
 			// 轮询
 			comboBox1 = Add(poll, "轮询使能", Combo(true, "关闭", "开启"));
 			PollingTime = Add(poll, "轮询时间(s)", new TextBox());
-			poll.SetFlowBreak(PollingTime, true);
+			poll.SetFlowBreak(PollingTime.Parent, true);
 			CheckBox[] crcEn = new CheckBox[10];
 			TextBox[] str = new TextBox[10];
 			for (int i = 0; i < 10; i++)
 			{
-				crcEn[i] = Add(poll, "字串" + (i + 1) + "使能", new CheckBox { Width = 30 });
+				crcEn[i] = Add(poll, "字串" + (i + 1) + "使能", new CheckBox { Width = 20 });
 				str[i] = Add(poll, "字串" + (i + 1), new TextBox());
-				poll.SetFlowBreak(str[i], i % 2 == 1);
+				poll.SetFlowBreak(str[i].Parent, i % 2 == 1);
 			}
 			CrcEn1 = crcEn[0]; CrcEn2 = crcEn[1]; CrcEn3 = crcEn[2]; CrcEn4 = crcEn[3]; CrcEn5 = crcEn[4];
 			CrcEn6 = crcEn[5]; CrcEn7 = crcEn[6]; CrcEn8 = crcEn[7]; CrcEn9 = crcEn[8]; CrcEn10 = crcEn[9];
@@ -150,12 +153,13 @@ namespace TALVEBEX
 			panel_comport = new Panel { Dock = DockStyle.Top, Height = 34, Visible = false };
 			var portFlow = new FlowLayoutPanel { Dock = DockStyle.Fill };
 			panel_comport.Controls.Add(portFlow);
-			comboBox_comport = Add(portFlow, "端口", Combo(true));
-			comboBox_combaud = Add(portFlow, "波特率", Combo(true, "2400", "4800", "9600", "19200", "38400", "57600", "115200"));
-			comboBox_comdata = Add(portFlow, "数据位", Combo(true, "8", "7"));
-			comboBox_comparity = Add(portFlow, "校验位", Combo(true, "None", "Odd", "Even"));
-			comboBox_comstop = Add(portFlow, "停止位", Combo(true, "1", "2"));
+			comboBox_comport = Add(portFlow, "端口", Combo(true), 40);
+			comboBox_combaud = Add(portFlow, "波特率", Combo(true, "2400", "4800", "9600", "19200", "38400", "57600", "115200"), 50);
+			comboBox_comdata = Add(portFlow, "数据位", Combo(true, "8", "7"), 50);
+			comboBox_comparity = Add(portFlow, "校验位", Combo(true, "None", "Odd", "Even"), 50);
+			comboBox_comstop = Add(portFlow, "停止位", Combo(true, "1", "2"), 50);
 			foreach (ComboBox c in new[] { comboBox_comport, comboBox_combaud, comboBox_comdata, comboBox_comparity, comboBox_comstop }) c.Width = 90;
+			comboBox_comport.Width = 130;
 			comboBox_combaud.SelectedItem = "115200";
 			comboBox_comdata.SelectedIndex = 0;
 			comboBox_comparity.SelectedIndex = 0;
@@ -181,7 +185,8 @@ namespace TALVEBEX
 			Text = "NB161";
 			ClientSize = new Size(880, 640);
 
-			button_comselect.Click += button_comselect_Click;
+			// 处理函数在界面线程上 BeginInvoke 后又 EndInvoke：Mono 的 EndInvoke 在界面线程上永远等待，故从工作线程调用它
+			button_comselect.Click += (s, e) => System.Threading.ThreadPool.QueueUserWorkItem(o => button_comselect_Click(s, e));
 			OPenPort.Click += OPenPort_Click;
 			button1.Click += Read_All_Click;
 			Restart.Click += Restart_Click;
