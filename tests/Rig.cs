@@ -33,11 +33,22 @@ namespace TALVEBEX.Tests
             string mode = model == "LTE443" ? "modbus" : "at " + model;
             simulator = Process.Start("python3", $"{Stubs}/simulator.py {device} {mode}");
             Thread.Sleep(300);
+            Chooser = (Program)Host.Invoke(new Func<Program>(() => { var c = new Program(); c.Show(); return c; }));
+            Form = Ui(() => Chooser.Choose(model));
+        }
+
+        /// <summary>One UI thread for every rig: under Mono a second live UI thread can take the X events
+        /// another one waits for (TextBox scrolling then hangs in XplatUIX11.ProcessGraphicsExpose)</summary>
+        static readonly Control Host = StartUi();
+
+        static Control StartUi()
+        {
+            Control host = null;
             var ready = new ManualResetEvent(false);
             var ui = new Thread(() =>
             {
-                Chooser = new Program();
-                Chooser.Show();
+                host = new Control();
+                host.CreateControl();
                 ready.Set();
                 Application.Run();
             });
@@ -45,7 +56,7 @@ namespace TALVEBEX.Tests
             ui.IsBackground = true;
             ui.Start();
             ready.WaitOne();
-            Form = Ui(() => Chooser.Choose(model));
+            return host;
         }
 
         public void Ui(Action action) { Chooser.Invoke(action); }
@@ -92,7 +103,7 @@ namespace TALVEBEX.Tests
 
         public void Dispose()
         {
-            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); Application.ExitThread(); }); } catch (Exception) { }
+            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); }); } catch (Exception) { }
             foreach (var p in new[] { simulator, socat })
             {
                 try { p.Kill(); p.WaitForExit(); } catch (Exception) { }
