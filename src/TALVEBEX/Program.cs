@@ -11,7 +11,7 @@ namespace TALVEBEX
         public static readonly Dictionary<string, Func<Form>> Models = new Dictionary<string, Func<Form>>
         {
             { "WifiF1", () => new WifiF1() },
-            
+            { "NB161", () => new NB161() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();
