@@ -98,7 +98,7 @@ namespace TALVEBEX
             toolBar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34 };
             ComPortSet = Add(toolBar, null, new Button { Name = "ComPortSet", Text = "串口设置", Width = 90 });
             ReadAll = Add(toolBar, null, new Button { Name = "ReadAll", Text = "读取参数", Width = 90 });
-            panel_comport = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34 };
+            panel_comport = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             comboBox_comport = Add(panel_comport, "串口", EditCombo("comboBox_comport"));
             comboBox_combaud = Add(panel_comport, "波特率", Combo("comboBox_combaud", "1200", "2400", "4800", "9600", "19200", "38400", "57600", "115200"));
             comboBox_comdata = Add(panel_comport, "数据位", Combo("comboBox_comdata", "8", "7"));
