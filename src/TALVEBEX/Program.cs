@@ -10,7 +10,9 @@ namespace TALVEBEX
         /// <summary>型号（窗体类名）与其窗体</summary>
         public static readonly Dictionary<string, Func<Form>> Models = new Dictionary<string, Func<Form>>
         {
-            
+            { "WifiF1", () => new WifiF1() },
+            { "NB161", () => new NB161() },
+            { "LTE362", () => new LTE362() },
             { "LAN460NEW", () => new LAN460NEW() },
         };
 
