@@ -108,12 +108,15 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
-        public void PortButtonClosesAnOpenPort()
+        public void PortButtonClosesAnOpenPortAndThePanelToggles()
         {
             using (var rig = new Rig("LAN460NEW"))
             {
                 rig.OpenPort();
                 Assert.False(rig.Ui(() => rig.Get<ComboBox>("comboBox_comport").Enabled));
+                Assert.False(rig.Ui(() => rig.Get<Control>("panel_comport").Visible));
+                rig.Click("com_select");
+                Assert.True(rig.Ui(() => rig.Get<Control>("panel_comport").Visible));
                 rig.Click("OPenPort");
                 Assert.True(Rig.WaitFor(() => rig.Ui(() => !rig.Get<SerialPort>("serialPort1").IsOpen), 5000));
                 Assert.True(rig.Ui(() => rig.Get<ComboBox>("comboBox_comport").Enabled));
