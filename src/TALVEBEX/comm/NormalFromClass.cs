@@ -74,6 +74,10 @@ namespace TALVEBEX
                     rich.SelectionColor = color;
                 }
                 ((TextBoxBase)ReceiveBox).AppendText(str);
+                if (ReceiveBox is RichTextBox back)
+                {
+                    back.SelectionColor = back.ForeColor;
+                }
             });
         }
 
