@@ -87,10 +87,13 @@ class AtDevice:
     def __init__(self, model):
         self.model = model
         self.factory = []
+        self.resolve = set()
         group = None
         with open(os.path.join(HERE, 'models', model + '.txt'), encoding='utf-8') as f:
             for line in f.read().splitlines():
-                if line.startswith('[') and line.endswith(']'):
+                if line.startswith('resolve '):   # 'resolve KEY ...': keys whose quoted host name the device resolves
+                    self.resolve.update(line.split()[1:])
+                elif line.startswith('[') and line.endswith(']'):
                     group = line[1:-1]
                 elif line:
                     self.factory.append((group, line))
@@ -101,6 +104,10 @@ class AtDevice:
         return line.split(':', 1)[0]
 
     def store(self, key, value):
+        if key in self.resolve and value.endswith('"') and ',"' in value:
+            # the device answers the address it resolved the name to before the name (no network here: 0.0.0.0)
+            head, name = value.split(',"', 1)
+            value = '%s,0.0.0.0,"%s' % (head, name)
         line = '+%s:%s' % (key, value)
         same = [i for i, (g, l) in enumerate(self.lines) if self.key(l) == '+' + key]
         if len(same) > 1:   # several lines of one key: the first field tells which

@@ -144,6 +144,7 @@ namespace TALVEBEX
         public void LoadComboBoxText(ComboBox control, string text) { UI(control, () => control.Text = text); }
         public string GetComboBoxText(Control control) { return UI(control, () => control.Text); }
         public int GetComboBoxSelectedIndex(ComboBox control) { return UI(control, () => control.SelectedIndex); }
+        public bool GetCheckBoxChecked(CheckBox control) { return UI(control, () => control.Checked); }
         public void AddComboBoxItem(ComboBox control, object item) { UI(control, () => control.Items.Add(item)); }
         public void LoadComboBoxEnabled(Control control, bool state) { UI(control, () => control.Enabled = state); }
         public void LoadButtonEnabled(Control control, bool state) { UI(control, () => control.Enabled = state); }

@@ -719,7 +719,7 @@ namespace TALVEBEX
                         serialPoolIsEnd1[i - 1] = false;
                     }
                 }
-                S1PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 2, serialPoolIsEnd1, serialPollStr1 });
+                S1PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 1, serialPoolIsEnd1, serialPollStr1 });
                 //串口2自定义轮训字符串参数
                 string[] serialPollStr2 = new string[10];
                 bool[] serialPoolIsEnd2 = new bool[10];
