@@ -28,6 +28,8 @@ namespace TALVEBEX.Tests
             int n = Interlocked.Increment(ref next);
             PortName = "/dev/ttyUSB" + n;
             string device = "/tmp/talvebex-device" + n;
+            File.Delete(PortName);   // links a killed socat left behind
+            File.Delete(device);
             socat = Process.Start("socat", $"pty,raw,echo=0,link={PortName} pty,raw,echo=0,link={device}");
             WaitFor(() => File.Exists(PortName) && File.Exists(device), 5000);
             string mode = model == "LTE443" ? "modbus" : "at " + model;

@@ -14,6 +14,7 @@ namespace TALVEBEX
             { "NB161", () => new NB161() },
             { "LTE362", () => new LTE362() },
             { "LAN460NEW", () => new LAN460NEW() },
+            { "LAN472Form", () => new LAN472Form() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();
