@@ -120,8 +120,8 @@ class AtDevice:
             return 'OK\r\n'
         if command == 'AT+CFUN=1,1':
             return 'OK\r\n\r\nAT Ready\r\n'
-        if command.startswith('AT+') and command.endswith('?'):
-            name = command[:-1]
+        if command.startswith('AT+') and '=' not in command:   # AT+KEY? and a bare AT+KEY (AT+CGMR) answer alike
+            name = command.rstrip('?')
             group = [l for g, l in self.lines if g == command]
             found = group or [l for g, l in self.lines if self.key(l) == '+' + name[3:]]
             return ''.join(l + '\r\n' for l in found) + ('OK\r\n' if found else 'ERROR\r\n')

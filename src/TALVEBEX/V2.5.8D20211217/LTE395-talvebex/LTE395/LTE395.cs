@@ -5,10 +5,6 @@ using System.Resources;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using MyConvertSpace;
-using static DRIVER472.DriverMethods;
-using static DRIVER472.MyMethods;
-using static TALVEBEX.BASE395.Driver;
-using static TALVEBEX.NormalPublicMethod;
 
 namespace TALVEBEX
 {
