@@ -21,6 +21,9 @@ namespace TALVEBEX.Tests
         readonly Process socat, simulator;
         public readonly string PortName;
         public Program Chooser;
+        /// <summary>One UI thread for every rig: under Mono a second thread's message loop takes X events
+        /// another thread waits for (a scrolling text box then hangs), and Application.ExitThread does not end it</summary>
+        static Control host;
         public Form Form;
 
         public Rig(string model)
@@ -33,18 +36,25 @@ namespace TALVEBEX.Tests
             string mode = model == "LTE443" ? "modbus" : "at " + model;
             simulator = Process.Start("python3", $"{Stubs}/simulator.py {device} {mode}");
             Thread.Sleep(300);
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
+            lock (Stubs)
             {
-                Chooser = new Program();
-                Chooser.Show();
-                ready.Set();
-                Application.Run();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            ready.WaitOne();
+                if (host == null)
+                {
+                    var ready = new ManualResetEvent(false);
+                    var ui = new Thread(() =>
+                    {
+                        host = new Control();
+                        IntPtr handle = host.Handle;
+                        ready.Set();
+                        Application.Run();
+                    });
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.IsBackground = true;
+                    ui.Start();
+                    ready.WaitOne();
+                }
+            }
+            Chooser = (Program)host.Invoke(new Func<Program>(() => { var chooser = new Program(); chooser.Show(); return chooser; }));
             Form = Ui(() => Chooser.Choose(model));
         }
 
@@ -92,7 +102,7 @@ namespace TALVEBEX.Tests
 
         public void Dispose()
         {
-            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); Application.ExitThread(); }); } catch (Exception) { }
+            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); }); } catch (Exception) { }
             foreach (var p in new[] { simulator, socat })
             {
                 try { p.Kill(); p.WaitForExit(); } catch (Exception) { }

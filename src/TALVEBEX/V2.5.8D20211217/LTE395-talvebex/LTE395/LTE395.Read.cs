@@ -120,6 +120,8 @@ namespace TALVEBEX
             }
             finally
             {
+                isThreadAlive = false;
+                LoadButtonEnabled(Read_All, true);
                 if (strError == "")
                 {
                     Printf("\r\n获取当前参数成功\r\n", System.Drawing.Color.Lime);
@@ -128,8 +130,6 @@ namespace TALVEBEX
                 {
                     Printf(strError + "\r\n", System.Drawing.Color.Red);
                 }
-                isThreadAlive = false;
-                LoadButtonEnabled(Read_All, true);
             }
         }
         #endregion
