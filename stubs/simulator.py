@@ -110,8 +110,13 @@ class AtDevice:
             value = '%s,0.0.0.0,"%s' % (head, name)
         line = '+%s:%s' % (key, value)
         same = [i for i, (g, l) in enumerate(self.lines) if self.key(l) == '+' + key]
-        if len(same) > 1:   # several lines of one key: the first field tells which
-            same = [i for i in same if self.lines[i][1].split(':', 1)[1].split(',')[0] == value.split(',')[0]] or same[:0]
+        if len(same) > 1:   # several lines of one key: the channel is the first field, or else the last
+            fields = value.split(',')
+            for pick in (0, -1):
+                hit = [i for i in same if self.lines[i][1].split(':', 1)[1].split(',')[pick] == fields[pick]]
+                if len(hit) == 1:
+                    break
+            same = hit if len(hit) == 1 else []
         if same:
             self.lines[same[0]] = (self.lines[same[0]][0], line)
         else:
@@ -127,8 +132,8 @@ class AtDevice:
             return 'OK\r\n'
         if command == 'AT+CFUN=1,1':
             return 'OK\r\n\r\nAT Ready\r\n'
-        if command.startswith('AT+') and command.endswith('?'):
-            name = command[:-1]
+        if command.startswith('AT+') and '=' not in command:   # AT+KEY? and a bare AT+KEY (AT+CGMR) answer alike
+            name = command.rstrip('?')
             group = [l for g, l in self.lines if g == command]
             found = group or [l for g, l in self.lines if self.key(l) == '+' + name[3:]]
             return ''.join(l + '\r\n' for l in found) + ('OK\r\n' if found else 'ERROR\r\n')

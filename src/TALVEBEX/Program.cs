@@ -15,6 +15,7 @@ namespace TALVEBEX
             { "LTE362", () => new LTE362() },
             { "LAN460NEW", () => new LAN460NEW() },
             { "LAN472Form", () => new LAN472Form() },
+            { "LTE395", () => new LTE395() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();
