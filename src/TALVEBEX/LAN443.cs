@@ -499,13 +499,8 @@ namespace TALVEBEX
         //-------------------------------------------------
         #region public
         #region BAUDU WATITime
-        private static int WatiTime;
-        private static int BaduRateValue;
         #endregion
         #region 线程相关
-        private static bool isThreadAlive = false;
-        private static byte[] response;
-        private static int ReceiveLen;
         #endregion
         #endregion
         //-------------------------------------------------

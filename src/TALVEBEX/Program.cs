@@ -10,7 +10,7 @@ namespace TALVEBEX
         /// <summary>型号（窗体类名）与其窗体</summary>
         public static readonly Dictionary<string, Func<Form>> Models = new Dictionary<string, Func<Form>>
         {
-            
+            { "LTE443", () => new LTE443() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();

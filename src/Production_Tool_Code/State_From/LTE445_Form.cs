@@ -1433,9 +1433,7 @@ namespace TALVEBEX
 
         #region 静态变量
         //线程运行状态
-        private static bool isThreadAlive = false;
         //模块返回数据
-        private static byte[] response;
         #endregion
 
 

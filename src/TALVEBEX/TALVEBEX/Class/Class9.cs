@@ -271,7 +271,7 @@ namespace TALVEBEX
                     DataBuff[0] = 0x00;
                     DataBuff[1] = 0x01;
                 }
-                byte[] Pdata = LTE443.CommandArrangeFunction(dev_addr, TermAddr, (ushort)0x2200, DataBuff, (byte)1);
+                byte[] Pdata = CommandArrangeFunction(dev_addr, TermAddr, (ushort)0x2200, DataBuff, (byte)1);
                 SendDataToSerialPort(Pdata);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -430,7 +430,7 @@ namespace TALVEBEX
                 byte[] Pdata = new byte[2];
                 Pdata[1] = (byte)registerLen;
                 Pdata[0] = (byte)(registerLen / 256);
-                byte[] sendtemp = LTE443.CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_ID_DATALENGTH, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_ID_DATALENGTH, Pdata, (byte)1);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -468,7 +468,7 @@ namespace TALVEBEX
                 {
                     System.Array.Copy(input_Str_byte, 0, back_byte, 0, input_Str_byte.Length);
                 }
-                byte[] sendtemp = LTE443.CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_ID_DATA, back_byte, 30);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_ID_DATA, back_byte, 30);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -597,7 +597,7 @@ namespace TALVEBEX
                 int value = Convert.ToInt32(this.HeartTime_Text);
                 Pdata[1] = (byte)(value & 0xff);
                 Pdata[0] = (byte)(value >> 8);
-                byte[] sendtemp = LTE443.CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTTIME, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTTIME, Pdata, (byte)1);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -626,7 +626,7 @@ namespace TALVEBEX
                 byte[] Pdata = new byte[2];
                 Pdata[1] = (byte)HeartDataLen;
                 Pdata[0] = (byte)(HeartDataLen / 256);
-                byte[] sendtemp = LTE443.CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTDATALENGTH, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTDATALENGTH, Pdata, (byte)1);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -663,7 +663,7 @@ namespace TALVEBEX
                 {
                     System.Array.Copy(input_Str_byte, 0, back_byte, 0, input_Str_byte.Length);
                 }
-                byte[] sendtemp = LTE443.CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_HEARTDATA, back_byte, 30);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_HEARTDATA, back_byte, 30);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -793,7 +793,7 @@ namespace TALVEBEX
                     DataBuff[0] = 0x00;
                     DataBuff[1] = 0x01;
                 }
-                byte[] Pdata = LTE443.CommandArrangeFunction(dev_addr, TermAddr, (ushort)MQTTSSL, DataBuff, (byte)1);
+                byte[] Pdata = CommandArrangeFunction(dev_addr, TermAddr, (ushort)MQTTSSL, DataBuff, (byte)1);
                 SendDataToSerialPort(Pdata);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -859,7 +859,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_Push_Text.Length] = 0;
                 switch_byte[rtu_Push_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)PUSHTOPIC, switch_byte, I_Length);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)PUSHTOPIC, switch_byte, I_Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -896,7 +896,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_Subscribe_Text.Length] = 0;
                 switch_byte[rtu_Subscribe_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)SUBSCRIBETOPIC, switch_byte, I_Length);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)SUBSCRIBETOPIC, switch_byte, I_Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -930,7 +930,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_ClientID_Text.Length] = 0;
                 switch_byte[rtu_ClientID_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunction2(dev_addr, TermAddr, (ushort)CLIENTID, switch_byte, rtu_ClientID_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)CLIENTID, switch_byte, rtu_ClientID_Text.Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -965,7 +965,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MQTTPassword_Text.Length] = 0;
                 switch_byte[rtu_MQTTPassword_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTPASSWORD, switch_byte, rtu_MQTTPassword_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTPASSWORD, switch_byte, rtu_MQTTPassword_Text.Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime + 2000) == false)
                 {
@@ -1000,7 +1000,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MQTTID_Text.Length] = 0;
                 switch_byte[rtu_MQTTID_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTUSERID, switch_byte, rtu_MQTTID_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTUSERID, switch_byte, rtu_MQTTID_Text.Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -1067,7 +1067,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MqttAddress_Text.Length] = 0;
                 switch_byte[rtu_MqttAddress_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTADDRESS, switch_byte, rtu_MqttAddress_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTADDRESS, switch_byte, rtu_MqttAddress_Text.Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {
@@ -1103,7 +1103,7 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_APNADDRESS_Text.Length] = 0;
                 switch_byte[rtu_APNADDRESS_Text.Length + 1] = 0;
-                byte[] sendtemp = LTE443.CommandArrangeFunction2(dev_addr, TermAddr, (ushort)APN_ADDRESS, switch_byte, rtu_APNADDRESS_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)APN_ADDRESS, switch_byte, rtu_APNADDRESS_Text.Length);
                 SendDataToSerialPort(sendtemp);
                 if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
                 {

@@ -1189,12 +1189,7 @@ namespace TALVEBEX
         #endregion
 
         #region 接收区域变量
-        static int WatiTime = 1000;
-        static bool isThreadAlive = false;
-        static byte[] response = new byte[1000];
-        static int ReceiveLen;
 
-        static int repeatCount = 0;
 
         #endregion
 

@@ -9,7 +9,6 @@ namespace TALVEBEX
 {
 	public partial class LTE443 : NormalFromClass
 	{
-		static bool isThreadAlive = false;
 
 		#region 工厂函数
 		private void Conditional_set5_input_change()
