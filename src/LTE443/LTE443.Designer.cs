@@ -178,6 +178,13 @@ namespace TALVEBEX
         private Label TxtDevName, label_time, HeartDataLenLabel, RegisterDataLenLabel;
         private CheckBox checkBox1, checkBox2;
         private Button open_com, button20, BtnSearch, button93, cfg_flow, Taobao, FAE, send,
+            Button41, Button42, Button43, ReadAPN, button2, Button58, Button57, Button33, Button63, Button62, Button61, Button64,
+            Button37, Button39, Button40, button102, Button56, Button54, Button60, Button59, Button24, Button52, Button46, Button45,
+            Button44, Button50, Button49, Button48, Button53, Button51, ReadMqtt, SetEquipmentLable, Button14, Button12, Button18, Button17,
+            Button16, Button15, Button22, Button21, Button19, SetReportTimebutton, button103, Button35, Button13, Button36, Button71, Button66,
+            Button67, Button68, Button70, Button69, button91, button96, button94, Button85, Button86, Button88, Button87, Button90,
+            Button89, Button79, Button78, Button77, Button76, Button75, Button73, Button74, Button80, Button81, Button83, Button82,
+            Button72, Button25, button101,
             Conditional_set1, Conditional_set2, Conditional_set3, Conditional_set4, Conditional_set5, Conditional_set6, Conditional_set7, Conditional_set8;
         private ComboBox comboBox_comport, comboBox_combaud, comboBox_comdata, comboBox_comparity, comboBox_comstop, comboBox_dev,
             comboBox1, comboBox2, comboBox3, comboBox4, comboBox5, comboBox6, comboBox9, comboBox10, comboBox11, comboBox13, comboBox14, comboBox15,
@@ -239,6 +246,30 @@ namespace TALVEBEX
             }
             return button;
         }
+        //处理函数在界面线程上 BeginInvoke 后又 EndInvoke：Mono 的 EndInvoke 在界面线程上永远等待，
+        //故在工作线程上调用它，界面线程处理消息直到它完成（仍是同步的）
+        EventHandler OffUiThread(EventHandler handler)
+        {
+            return (sender, e) =>
+            {
+                Thread worker = new Thread(() =>
+                {
+                    try
+                    {
+                        handler(sender, e);
+                    }
+                    catch (Exception ex)
+                    {
+                        Printf("\r\n" + ex.Message);
+                    }
+                });
+                worker.Start();
+                while (!worker.Join(10))
+                {
+                    Application.DoEvents();
+                }
+            };
+        }
         //一页：自上而下排列的行
         FlowLayoutPanel Page(string title)
         {
@@ -271,7 +302,8 @@ namespace TALVEBEX
             open_com.ImageAlign = ContentAlignment.MiddleLeft;
             open_com.Image = Properties.Resources.软件图标01_16;
             button20 = Btn("button20", "▼", com_select_Click);
-            button20.Location = new Point(90, 5);
+            button20.AutoSize = false;
+            button20.SetBounds(90, 5, 40, 24);
             BtnSearch = Btn("BtnSearch", "搜索", BtnSearch_Click);
             BtnSearch.Location = new Point(140, 5);
             comboBox_dev = Combo("comboBox_dev");
@@ -337,49 +369,49 @@ namespace TALVEBEX
             //4G：APN、SOCKET、云、保活
             FlowLayoutPanel p = Page("4G参数");
             dtu_apn_name = Box("dtu_apn_name"); dtu_apn_user = Box("dtu_apn_user"); dtu_apn_pwd = Box("dtu_apn_pwd");
-            Row(p, "APN地址", dtu_apn_name, Btn("Button41", "设置", Button41_Click));
-            Row(p, "APN账户", dtu_apn_user, Btn("Button42", "设置", Button42_Click));
-            Row(p, "APN密码", dtu_apn_pwd, Btn("Button43", "设置", Button43_Click), Btn("ReadAPN", "读取APN", ReadAPN_Click));
+            Row(p, "APN地址", dtu_apn_name, Button41 = Btn("Button41", "设置", Button41_Click));
+            Row(p, "APN账户", dtu_apn_user, Button42 = Btn("Button42", "设置", Button42_Click));
+            Row(p, "APN密码", dtu_apn_pwd, Button43 = Btn("Button43", "设置", Button43_Click), ReadAPN = Btn("ReadAPN", "读取APN", ReadAPN_Click));
             comboBox53 = Combo("comboBox53", "TCP", "UDP"); dtu_ip = Box("dtu_ip"); dtu_port = Box("dtu_port", 80);
-            Row(p, "SOCKET模式", comboBox53, Btn("button2", "设置", button2_Click));
-            Row(p, "服务器地址", dtu_ip, Btn("Button58", "设置", Button58_Click));
-            Row(p, "服务器端口", dtu_port, Btn("Button57", "设置", Button57_Click), Btn("Button33", "读取SOCKET", Button33_Click));
+            Row(p, "SOCKET模式", comboBox53, button2 = Btn("button2", "设置", button2_Click));
+            Row(p, "服务器地址", dtu_ip, Button58 = Btn("Button58", "设置", Button58_Click));
+            Row(p, "服务器端口", dtu_port, Button57 = Btn("Button57", "设置", Button57_Click), Button33 = Btn("Button33", "读取SOCKET", Button33_Click));
             comboBox_cloud = Combo("comboBox_cloud", OffOn); CloudID = Box("CloudID"); CloudPassword = Box("CloudPassword");
-            Row(p, "云模式", comboBox_cloud, Btn("Button63", "设置", Button63_Click));
-            Row(p, "云账号", CloudID, Btn("Button62", "设置", Button62_Click));
-            Row(p, "云密码", CloudPassword, Btn("Button61", "设置", Button61_Click), Btn("Button64", "读取云参数", Button64_Click));
+            Row(p, "云模式", comboBox_cloud, Button63 = Btn("Button63", "设置", Button63_Click));
+            Row(p, "云账号", CloudID, Button62 = Btn("Button62", "设置", Button62_Click));
+            Row(p, "云密码", CloudPassword, Button61 = Btn("Button61", "设置", Button61_Click), Button64 = Btn("Button64", "读取云参数", Button64_Click));
             RelinkTimeBox = Box("RelinkTimeBox", 80); RelinkOutTimeBox = Box("RelinkOutTimeBox", 80);
             ReceiveOutTimeBox = Box("ReceiveOutTimeBox", 80); ResetTimeBox = Box("ResetTimeBox", 80);
-            Row(p, "重连时间", RelinkTimeBox, Btn("Button37", "设置", Button37_Click));
-            Row(p, "重连超时", RelinkOutTimeBox, Btn("Button39", "设置", Button39_Click));
-            Row(p, "接收超时", ReceiveOutTimeBox, Btn("Button40", "设置", Button40_Click));
-            Row(p, "定时重启", ResetTimeBox, Btn("button102", "设置", button102_Click));
+            Row(p, "重连时间", RelinkTimeBox, Button37 = Btn("Button37", "设置", Button37_Click));
+            Row(p, "重连超时", RelinkOutTimeBox, Button39 = Btn("Button39", "设置", Button39_Click));
+            Row(p, "接收超时", ReceiveOutTimeBox, Button40 = Btn("Button40", "设置", Button40_Click));
+            Row(p, "定时重启", ResetTimeBox, button102 = Btn("button102", "设置", button102_Click));
             HeartTime = Box("HeartTime", 80); HeartData = Box("HeartData"); checkBox2 = new CheckBox { Name = "checkBox2", Text = "HEX", AutoSize = true };
             HeartDataLenLabel = new Label { Name = "HeartDataLenLabel", Text = "心跳包长度为0", AutoSize = true };
-            Row(p, "心跳时间", HeartTime, Btn("Button56", "设置", Button56_Click));
-            Row(p, "心跳包", HeartData, checkBox2, Btn("Button54", "设置", Button54_Click), HeartDataLenLabel);
+            Row(p, "心跳时间", HeartTime, Button56 = Btn("Button56", "设置", Button56_Click));
+            Row(p, "心跳包", HeartData, checkBox2, Button54 = Btn("Button54", "设置", Button54_Click), HeartDataLenLabel);
             comboBox_reg = Combo("comboBox_reg", "不发送", "连接时发送", "数据前添加", "连接时发送并在数据前添加");
             dtu_reg = Box("dtu_reg"); checkBox1 = new CheckBox { Name = "checkBox1", Text = "HEX", AutoSize = true };
             RegisterDataLenLabel = new Label { Name = "RegisterDataLenLabel", Text = "注册包长度为0", AutoSize = true };
-            Row(p, "注册包方式", comboBox_reg, Btn("Button60", "设置", Button60_Click));
-            Row(p, "注册包", dtu_reg, checkBox1, Btn("Button59", "设置", Button59_Click), RegisterDataLenLabel);
-            Row(p, "", Btn("Button24", "读取保活参数", Button24_Click_1));
+            Row(p, "注册包方式", comboBox_reg, Button60 = Btn("Button60", "设置", Button60_Click));
+            Row(p, "注册包", dtu_reg, checkBox1, Button59 = Btn("Button59", "设置", Button59_Click), RegisterDataLenLabel);
+            Row(p, "", Button24 = Btn("Button24", "读取保活参数", Button24_Click_1));
 
             //MQTT
             p = Page("MQTT");
             MQTTEnable = Combo("MQTTEnable", OffOn); MqttAddress = Box("MqttAddress"); MQTTPort = Box("MQTTPort", 80);
             MQTTID = Box("MQTTID"); MQTTPassword = Box("MQTTPassword"); ClientIDText = Box("ClientIDText");
             Subscribe = Box("Subscribe", 250); Push = Box("Push", 250); comboBox41 = Combo("comboBox41", OffOn);
-            Row(p, "MQTT使能", MQTTEnable, Btn("Button52", "设置", Button52_Click));
-            Row(p, "MQTT地址", MqttAddress, Btn("Button46", "设置", Button46_Click));
-            Row(p, "MQTT端口", MQTTPort, Btn("Button45", "设置", Button45_Click));
-            Row(p, "MQTT账户", MQTTID, Btn("Button44", "设置", Button44_Click));
-            Row(p, "MQTT密码", MQTTPassword, Btn("Button50", "设置", Button50_Click));
-            Row(p, "ClientID", ClientIDText, Btn("Button49", "设置", Button49_Click));
-            Row(p, "订阅主题", Subscribe, Btn("Button48", "设置", Button48_Click));
-            Row(p, "推送主题", Push, Btn("Button53", "设置", Button53_Click));
-            Row(p, "SSL加密", comboBox41, Btn("Button51", "设置", Button51_Click));
-            Row(p, "", Btn("ReadMqtt", "读取MQTT", ReadMqtt_Click));
+            Row(p, "MQTT使能", MQTTEnable, Button52 = Btn("Button52", "设置", Button52_Click));
+            Row(p, "MQTT地址", MqttAddress, Button46 = Btn("Button46", "设置", Button46_Click));
+            Row(p, "MQTT端口", MQTTPort, Button45 = Btn("Button45", "设置", Button45_Click));
+            Row(p, "MQTT账户", MQTTID, Button44 = Btn("Button44", "设置", Button44_Click));
+            Row(p, "MQTT密码", MQTTPassword, Button50 = Btn("Button50", "设置", Button50_Click));
+            Row(p, "ClientID", ClientIDText, Button49 = Btn("Button49", "设置", Button49_Click));
+            Row(p, "订阅主题", Subscribe, Button48 = Btn("Button48", "设置", Button48_Click));
+            Row(p, "推送主题", Push, Button53 = Btn("Button53", "设置", Button53_Click));
+            Row(p, "SSL加密", comboBox41, Button51 = Btn("Button51", "设置", Button51_Click));
+            Row(p, "", ReadMqtt = Btn("ReadMqtt", "读取MQTT", ReadMqtt_Click));
 
             //上报
             p = Page("上报");
@@ -388,16 +420,16 @@ namespace TALVEBEX
             TemperatureReportEnable = Combo("TemperatureReportEnable", DisEn); TemperatureReportMode = Combo("TemperatureReportMode", IntFloat);
             VoltageReportEnable = Combo("VoltageReportEnable", DisEn); VoltageReportMode = Combo("VoltageReportMode", IntFloat);
             CurrentReportEnable = Combo("CurrentReportEnable", DisEn); CurrentReportMode = Combo("CurrentReportMode", IntFloat);
-            Row(p, "设备标签", UserLableText, Btn("SetEquipmentLable", "设置", SetEquipmentLable_Click));
-            Row(p, "开关量输出上报", SwitchOutputReportEnable, Btn("Button14", "设置", Button14_Click));
-            Row(p, "开关量输入上报", SwitchInputReportEnable, Btn("Button12", "设置", Button12_Click));
-            Row(p, "温度上报", TemperatureReportEnable, Btn("Button18", "设置", Button18_Click), TemperatureReportMode, Btn("Button17", "设置", Button17_Click));
-            Row(p, "电压上报", VoltageReportEnable, Btn("Button16", "设置", Button16_Click), VoltageReportMode, Btn("Button15", "设置", Button15_Click));
-            Row(p, "电流上报", CurrentReportEnable, Btn("Button22", "设置", Button22_Click), CurrentReportMode, Btn("Button21", "设置", Button21_Click));
-            Row(p, "", Btn("Button19", "读取上报使能", Button19_Click));
+            Row(p, "设备标签", UserLableText, SetEquipmentLable = Btn("SetEquipmentLable", "设置", SetEquipmentLable_Click));
+            Row(p, "开关量输出上报", SwitchOutputReportEnable, Button14 = Btn("Button14", "设置", Button14_Click));
+            Row(p, "开关量输入上报", SwitchInputReportEnable, Button12 = Btn("Button12", "设置", Button12_Click));
+            Row(p, "温度上报", TemperatureReportEnable, Button18 = Btn("Button18", "设置", Button18_Click), TemperatureReportMode, Button17 = Btn("Button17", "设置", Button17_Click));
+            Row(p, "电压上报", VoltageReportEnable, Button16 = Btn("Button16", "设置", Button16_Click), VoltageReportMode, Button15 = Btn("Button15", "设置", Button15_Click));
+            Row(p, "电流上报", CurrentReportEnable, Button22 = Btn("Button22", "设置", Button22_Click), CurrentReportMode, Button21 = Btn("Button21", "设置", Button21_Click));
+            Row(p, "", Button19 = Btn("Button19", "读取上报使能", Button19_Click));
             ReportTimeBox = Box("ReportTimeBox", 80); ReportTypeBox = Box("ReportTypeBox", 80);
-            Row(p, "定时上报时间", ReportTimeBox, Btn("SetReportTimebutton", "设置", SetReportTimebutton_Click));
-            Row(p, "上报格式", ReportTypeBox, Btn("button103", "设置", button103_Click));
+            Row(p, "定时上报时间", ReportTimeBox, SetReportTimebutton = Btn("SetReportTimebutton", "设置", SetReportTimebutton_Click));
+            Row(p, "上报格式", ReportTypeBox, button103 = Btn("button103", "设置", button103_Click));
             flowLayoutPanel1 = new FlowLayoutPanel { Name = "flowLayoutPanel1", FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, Size = new Size(433, 458) };
             ComboBox[] types = new ComboBox[10], starts = new ComboBox[10], lens = new ComboBox[10];
             for (int i = 0; i < 10; i++)
@@ -417,7 +449,7 @@ namespace TALVEBEX
             n1 = starts[0]; n2 = starts[1]; n3 = starts[2]; n4 = starts[3]; n5 = starts[4]; n6 = starts[5]; n7 = starts[6]; n8 = starts[7]; n9 = starts[8]; n10 = starts[9];
             l1 = lens[0]; l2 = lens[1]; l3 = lens[2]; l4 = lens[3]; l5 = lens[4]; l6 = lens[5]; l7 = lens[6]; l8 = lens[7]; l9 = lens[8]; l10 = lens[9];
             p.Controls.Add(flowLayoutPanel1);
-            Row(p, "十组定时上报", Btn("Button35", "设置", Button35_Click), Btn("Button13", "读取定时上报", Button13_Click));
+            Row(p, "十组定时上报", Button35 = Btn("Button35", "设置", Button35_Click), Button13 = Btn("Button13", "读取定时上报", Button13_Click));
 
             //条件控制：每组本地一行、远程一行
             p = Page("条件控制");
@@ -432,7 +464,7 @@ namespace TALVEBEX
             {
                 string n = (i + 1).ToString();
                 kinds[i] = Combo("comboBox_Conditional_" + n, ConditionTypes);
-                kinds[i].SelectedIndexChanged += typeChanged[i];
+                kinds[i].SelectedIndexChanged += OffUiThread(typeChanged[i]);
                 inputs[i] = Combo("comboBox_Conditional_" + n + "_input");
                 outputs[i] = Combo("comboBox_Conditional_" + n + "_output", Outputs);
                 acts[i] = Combo("comboBox_Conditional_" + n + "_act", Actions);
@@ -468,7 +500,7 @@ namespace TALVEBEX
             textBox21 = addresses[0]; textBox20 = addresses[1]; textBox19 = addresses[2]; textBox18 = addresses[3]; textBox16 = addresses[4]; textBox15 = addresses[5]; textBox12 = addresses[6]; textBox11 = addresses[7];
             Conditional_set1 = sets[0]; Conditional_set2 = sets[1]; Conditional_set3 = sets[2]; Conditional_set4 = sets[3];
             Conditional_set5 = sets[4]; Conditional_set6 = sets[5]; Conditional_set7 = sets[6]; Conditional_set8 = sets[7];
-            Row(p, "", Btn("Button36", "读取条件控制", Button36_Click));
+            Row(p, "", Button36 = Btn("Button36", "读取条件控制", Button36_Click));
 
             //RS485、TCP、DO、轮询
             p = Page("RS485/TCP");
@@ -478,28 +510,28 @@ namespace TALVEBEX
             rs485_baud.Width = rs485_data.Width = rs485_parity.Width = rs485_stop.Width = 70;
             rs485_mode = Combo("rs485_mode", "主机", "从机");
             output_status = Box("output_status", 80); modbus_addr = Box("modbus_addr", 80);
-            Row(p, "设备名称", textBox_devname2, Btn("Button71", "设置", Button71_Click));
-            Row(p, "串口参数", rs485_baud, rs485_data, rs485_parity, rs485_stop, Btn("Button66", "设置", Button66_Click));
-            Row(p, "485模式", rs485_mode, Btn("Button67", "设置", Button67_Click), Btn("Button68", "高级", Button68_Click));
-            Row(p, "上电输出状态", output_status, Btn("Button70", "设置", Button70_Click));
-            Row(p, "Modbus地址", modbus_addr, Btn("Button69", "设置", Button69_Click));
+            Row(p, "设备名称", textBox_devname2, Button71 = Btn("Button71", "设置", Button71_Click));
+            Row(p, "串口参数", rs485_baud, rs485_data, rs485_parity, rs485_stop, Button66 = Btn("Button66", "设置", Button66_Click));
+            Row(p, "485模式", rs485_mode, Button67 = Btn("Button67", "设置", Button67_Click), Button68 = Btn("Button68", "高级", Button68_Click));
+            Row(p, "上电输出状态", output_status, Button70 = Btn("Button70", "设置", Button70_Click));
+            Row(p, "Modbus地址", modbus_addr, Button69 = Btn("Button69", "设置", Button69_Click));
             comboBox50 = Combo("comboBox50", OffOn); comboBox52 = Combo("comboBox52", "透明传输", "Modbus");
             textBox123 = Box("textBox123", 80); comboBox51 = Combo("comboBox51", OffOn);
             comboBox39 = Combo("comboBox39", OffOn); comboBox40 = Combo("comboBox40", OffOn);
-            Row(p, "TCP Modbus", comboBox50, Btn("button91", "设置", button91_Click_1));
-            Row(p, "透传模式", comboBox52, Btn("button96", "设置", button96_Click));
-            Row(p, "远程DO延时", textBox123, comboBox51, Btn("button94", "设置", button94_Click));
+            Row(p, "TCP Modbus", comboBox50, button91 = Btn("button91", "设置", button91_Click_1));
+            Row(p, "透传模式", comboBox52, button96 = Btn("button96", "设置", button96_Click));
+            Row(p, "远程DO延时", textBox123, comboBox51, button94 = Btn("button94", "设置", button94_Click));
             Row(p, "GPS上报", comboBox39);
             Row(p, "TCP Modbus状态", comboBox40);
             textBox109 = Box("textBox109", 80);
             textBox111 = Box("textBox111", 300); textBox112 = Box("textBox112", 300); textBox113 = Box("textBox113", 300);
             textBox114 = Box("textBox114", 300); textBox115 = Box("textBox115", 300); textBox116 = Box("textBox116", 300);
-            Row(p, "轮询间隔", textBox109, Btn("Button85", "设置", Button85_Click));
-            Row(p, "轮询字串1", textBox111, Btn("Button86", "设置", Button86_Click));
-            Row(p, "轮询字串2", textBox112, Btn("Button88", "设置", Button88_Click));
-            Row(p, "轮询字串3", textBox113, Btn("Button87", "设置", Button87_Click));
-            Row(p, "轮询字串4", textBox114, Btn("Button90", "设置", Button90_Click));
-            Row(p, "轮询字串5", textBox115, Btn("Button89", "设置", Button89_Click));
+            Row(p, "轮询间隔", textBox109, Button85 = Btn("Button85", "设置", Button85_Click));
+            Row(p, "轮询字串1", textBox111, Button86 = Btn("Button86", "设置", Button86_Click));
+            Row(p, "轮询字串2", textBox112, Button88 = Btn("Button88", "设置", Button88_Click));
+            Row(p, "轮询字串3", textBox113, Button87 = Btn("Button87", "设置", Button87_Click));
+            Row(p, "轮询字串4", textBox114, Button90 = Btn("Button90", "设置", Button90_Click));
+            Row(p, "轮询字串5", textBox115, Button89 = Btn("Button89", "设置", Button89_Click));
             Row(p, "轮询字串6", textBox116);
 
             //LoRa
@@ -509,18 +541,18 @@ namespace TALVEBEX
             LoRaWorkMode = Combo("LoRaWorkMode", "透明传输", "定点传输", "广播传输"); LoRaWeakUp = Box("LoRaWeakUp", 80);
             LoRaAirSpeed = Combo("LoRaAirSpeed", "0.3k", "1.2k", "2.4k", "4.8k", "9.6k", "19.2k");
             LoRaCounterpartsAddress = Box("LoRaCounterpartsAddress", 80); LoRaCounterpartsFrequency = Box("LoRaCounterpartsFrequency", 80);
-            Row(p, "发射功率", LoRaPower, Btn("Button79", "设置", Button79_Click));
-            Row(p, "发射频率kHz", LoRaTxFrequency, Btn("Button78", "设置", Button78_Click));
-            Row(p, "接收频率kHz", LoRaRxFrequency, Btn("Button77", "设置", Button77_Click));
-            Row(p, "加密使能", LoRaEncryptEnable, Btn("Button76", "设置", Button76_Click));
-            Row(p, "加密密钥", LoRaEncryptKey, Btn("Button75", "设置", Button75_Click));
-            Row(p, "定点地址", LoRaAddress, Btn("Button73", "设置", Button73_Click));
-            Row(p, "工作模式", LoRaWorkMode, Btn("Button74", "设置", Button74_Click));
-            Row(p, "睡眠唤醒ms", LoRaWeakUp, Btn("Button80", "设置", Button80_Click));
-            Row(p, "空中速率", LoRaAirSpeed, Btn("Button81", "设置", Button81_Click));
-            Row(p, "对方地址", LoRaCounterpartsAddress, Btn("Button83", "设置", Button83_Click));
-            Row(p, "对方频率kHz", LoRaCounterpartsFrequency, Btn("Button82", "设置", Button82_Click));
-            Row(p, "", Btn("Button72", "读取LoRa", Button72_Click));
+            Row(p, "发射功率", LoRaPower, Button79 = Btn("Button79", "设置", Button79_Click));
+            Row(p, "发射频率kHz", LoRaTxFrequency, Button78 = Btn("Button78", "设置", Button78_Click));
+            Row(p, "接收频率kHz", LoRaRxFrequency, Button77 = Btn("Button77", "设置", Button77_Click));
+            Row(p, "加密使能", LoRaEncryptEnable, Button76 = Btn("Button76", "设置", Button76_Click));
+            Row(p, "加密密钥", LoRaEncryptKey, Button75 = Btn("Button75", "设置", Button75_Click));
+            Row(p, "定点地址", LoRaAddress, Button73 = Btn("Button73", "设置", Button73_Click));
+            Row(p, "工作模式", LoRaWorkMode, Button74 = Btn("Button74", "设置", Button74_Click));
+            Row(p, "睡眠唤醒ms", LoRaWeakUp, Button80 = Btn("Button80", "设置", Button80_Click));
+            Row(p, "空中速率", LoRaAirSpeed, Button81 = Btn("Button81", "设置", Button81_Click));
+            Row(p, "对方地址", LoRaCounterpartsAddress, Button83 = Btn("Button83", "设置", Button83_Click));
+            Row(p, "对方频率kHz", LoRaCounterpartsFrequency, Button82 = Btn("Button82", "设置", Button82_Click));
+            Row(p, "", Button72 = Btn("Button72", "读取LoRa", Button72_Click));
 
             //联网信息与WiFi
             p = Page("联网/WiFi");
@@ -529,7 +561,7 @@ namespace TALVEBEX
             Row(p, "ICCID", ICCIDBox);
             Row(p, "CSQ", CSQBox);
             Row(p, "基站", BaseStationBox);
-            Row(p, "GPS", GPSInfoBox, Btn("Button25", "读取联网信息", Button25_Click));
+            Row(p, "GPS", GPSInfoBox, Button25 = Btn("Button25", "读取联网信息", Button25_Click));
             WifiMacBox = Box("WifiMacBox"); WifiSsidBox = Box("WifiSsidBox"); WifiPasswordBox = Box("WifiPasswordBox");
             CboWifiNetMode = Combo("CboWifiNetMode", "TCP客户端", "TCP服务器"); WifiNetIPBox = Box("WifiNetIPBox"); WifiNetPortBox = Box("WifiNetPortBox", 80);
             CboWifiDHCP = Combo("CboWifiDHCP", "静态IP", "DHCP"); WifiIPBox = Box("WifiIPBox"); WifiGatewayBox = Box("WifiGatewayBox");
@@ -544,7 +576,7 @@ namespace TALVEBEX
             Row(p, "设备IP", WifiIPBox);
             Row(p, "网关", WifiGatewayBox);
             Row(p, "DNS", WifiDNSBox);
-            Row(p, "子网掩码", WifiSubMaskBox, Btn("button101", "读取WiFi", button101_Click));
+            Row(p, "子网掩码", WifiSubMaskBox, button101 = Btn("button101", "读取WiFi", button101_Click));
 
             Controls.Add(tabControl1);
             Controls.Add(right);

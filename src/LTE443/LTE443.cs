@@ -111,6 +111,7 @@ namespace TALVEBEX
             }
 
             relayThread = new Thread(MyListHandle);
+            relayThread.IsBackground = true;
             relayThread.Start();
         }
 
