@@ -266,6 +266,7 @@ namespace TALVEBEX
         {
             if (NotOpenPort()) return false;
             if (!ReadRegisters(RegisterNumber, 1)) return false;
+            if (RegisterValue(0) >= box.Items.Count) return false;//设备的值不在选项内
             LoadComboBoxSelectedIndex(box, RegisterValue(0));
             return true;
         }
