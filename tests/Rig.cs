@@ -33,19 +33,38 @@ namespace TALVEBEX.Tests
             string mode = model == "LTE443" ? "modbus" : "at " + model;
             simulator = Process.Start("python3", $"{Stubs}/simulator.py {device} {mode}");
             Thread.Sleep(300);
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
+            UiThread().Invoke(new Action(() =>
             {
                 Chooser = new Program();
                 Chooser.Show();
-                ready.Set();
-                Application.Run();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            ready.WaitOne();
+            }));
             Form = Ui(() => Chooser.Choose(model));
+        }
+
+        // One UI thread for every Rig: Mono's Application.ExitThread ends only the first UI thread, and a later
+        // thread left running steals X events from the next one (its TextBox scrolling then waits forever).
+        static Control pump;
+        static Control UiThread()
+        {
+            lock (typeof(Rig))
+            {
+                if (pump == null)
+                {
+                    var ready = new ManualResetEvent(false);
+                    var ui = new Thread(() =>
+                    {
+                        pump = new Control();
+                        IntPtr handle = pump.Handle;
+                        ready.Set();
+                        Application.Run();
+                    });
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.IsBackground = true;
+                    ui.Start();
+                    ready.WaitOne();
+                }
+                return pump;
+            }
         }
 
         public void Ui(Action action) { Chooser.Invoke(action); }
@@ -92,7 +111,7 @@ namespace TALVEBEX.Tests
 
         public void Dispose()
         {
-            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); Application.ExitThread(); }); } catch (Exception) { }
+            try { Ui(() => { Get<System.IO.Ports.SerialPort>("serialPort1").Close(); Form.Dispose(); Chooser.Dispose(); }); } catch (Exception) { }
             foreach (var p in new[] { simulator, socat })
             {
                 try { p.Kill(); p.WaitForExit(); } catch (Exception) { }
