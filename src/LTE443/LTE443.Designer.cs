@@ -288,6 +288,22 @@ namespace TALVEBEX
             parent.Controls.Add(row);
         }
 
+        //关闭窗体：停止时钟刷新与队列线程（队列线程与新开的窗体共用静态的接收区）
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                RefreshTimer.Stop();
+                Thread relay = relayThread;
+                if (relay != null)
+                {
+                    ThreadPool.QueueUserWorkItem(state => relay.Abort());//不在界面线程上等它结束
+                }
+                components?.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
