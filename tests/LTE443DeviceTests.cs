@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MyConvertSpace;
@@ -51,6 +52,20 @@ namespace TALVEBEX.Tests
         }
 
         static byte[] Part(byte[] a, int start, int n) { byte[] p = new byte[n]; Array.Copy(a, start, p, 0, n); return p; }
+
+        /// <summary>The device's registers (function 3), read through the form's port</summary>
+        static int[] DeviceHolds(Rig rig, int register, int count)
+        {
+            byte[] ask = { 17, 3, (byte)(register >> 8), (byte)register, 0, (byte)count, 0, 0 };
+            int crc = MyConvert.Crc16(ask, 6);
+            ask[6] = (byte)crc; ask[7] = (byte)(crc >> 8);
+            Assert.True(Rig.WaitFor(() => rig.Get<int>("ReceiveLen") == 0, 3000));//上一帧应答已显示
+            rig.Ui(() => rig.Get<SerialPort>("serialPort1").Write(ask, 0, 8));
+            System.Threading.Thread.Sleep(300);
+            byte[] reply = rig.Get<byte[]>("response");
+            Assert.Equal(count * 2, reply[2]);
+            return Enumerable.Range(0, count).Select(i => reply[3 + 2 * i] << 8 | reply[4 + 2 * i]).ToArray();
+        }
 
         static void Clear(Rig rig, params string[] boxes) { foreach (string b in boxes) rig.SetText(b, ""); }
 
@@ -192,6 +207,21 @@ namespace TALVEBEX.Tests
                 Assert.Equal("8080", rig.Text("WifiNetPortBox"));
                 Assert.Equal(1, Index(rig, "CboWifiDHCP"));
                 Assert.Equal("192.168.1.7", rig.Text("WifiIPBox"));
+            }
+        }
+
+        [Fact]
+        public void WriteOnlyGroupsChangeTheDevice()
+        {
+            using (var rig = Open())
+            {
+                rig.SetText("textBox_devname2", "IO-2"); rig.SetText("textBox109", "15");
+                Index(rig, "comboBox52", 1); rig.SetText("textBox123", "500"); Index(rig, "comboBox51", 1);
+                Run(rig, "Button71", "Button85", "button96", "button94");
+                Assert.Equal(new[] { 0x494F, 0x2D32, 0 }, DeviceHolds(rig, 0x1200, 3));
+                Assert.Equal(new[] { 15 }, DeviceHolds(rig, rig.Get<int>("PollTimeNumber"), 1));
+                Assert.Equal(new[] { 1 }, DeviceHolds(rig, rig.Get<int>("TransMode"), 1));
+                Assert.Equal(new[] { 0, 500, 1 }, DeviceHolds(rig, rig.Get<int>("reomteDoControlDelay"), 3));
             }
         }
 
