@@ -16,6 +16,7 @@ namespace TALVEBEX
             { "LAN460NEW", () => new LAN460NEW() },
             { "LAN472Form", () => new LAN472Form() },
             { "LTE395", () => new LTE395() },
+            { "LTE443", () => new LTE443() },
         };
 
         readonly Dictionary<string, Form> opened = new Dictionary<string, Form>();
