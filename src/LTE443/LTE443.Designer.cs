@@ -246,30 +246,6 @@ namespace TALVEBEX
             }
             return button;
         }
-        //处理函数在界面线程上 BeginInvoke 后又 EndInvoke：Mono 的 EndInvoke 在界面线程上永远等待，
-        //故在工作线程上调用它，界面线程处理消息直到它完成（仍是同步的）
-        EventHandler OffUiThread(EventHandler handler)
-        {
-            return (sender, e) =>
-            {
-                Thread worker = new Thread(() =>
-                {
-                    try
-                    {
-                        handler(sender, e);
-                    }
-                    catch (Exception ex)
-                    {
-                        Printf("\r\n" + ex.Message);
-                    }
-                });
-                worker.Start();
-                while (!worker.Join(10))
-                {
-                    Application.DoEvents();
-                }
-            };
-        }
         //一页：自上而下排列的行
         FlowLayoutPanel Page(string title)
         {
@@ -480,7 +456,8 @@ namespace TALVEBEX
             {
                 string n = (i + 1).ToString();
                 kinds[i] = Combo("comboBox_Conditional_" + n, ConditionTypes);
-                kinds[i].SelectedIndexChanged += OffUiThread(typeChanged[i]);
+                EventHandler handler = typeChanged[i];
+                kinds[i].SelectedIndexChanged += (sender, e) => OffUiThread(() => handler(sender, e));
                 inputs[i] = Combo("comboBox_Conditional_" + n + "_input");
                 outputs[i] = Combo("comboBox_Conditional_" + n + "_output", Outputs);
                 acts[i] = Combo("comboBox_Conditional_" + n + "_act", Actions);

@@ -122,6 +122,30 @@ namespace TALVEBEX
             }
             return false;
         }
+
+        /// <summary>
+        /// 在工作线程上执行 action，界面线程处理消息直到它完成（仍是同步的）：首版代码在界面线程上
+        /// BeginInvoke 后又 EndInvoke 的，Mono 下会永远等待
+        /// </summary>
+        protected void OffUiThread(Action action)
+        {
+            Thread worker = new Thread(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    Printf("\r\n" + ex.Message);
+                }
+            });
+            worker.Start();
+            while (!worker.Join(10))
+            {
+                Application.DoEvents();
+            }
+        }
         #endregion
 
         #region 跨线程控件操作

@@ -39,14 +39,6 @@ namespace TALVEBEX
             return panel;
         }
 
-        /// <summary>返回或关闭时保存参数：ParameterSave 在线程中调用，界面线程等待时处理消息</summary>
-        private void SaveOnHide()
-        {
-            var save = new System.Threading.Thread(ParameterSave);
-            save.Start();
-            while (save.IsAlive) Application.DoEvents();
-        }
-
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
@@ -166,8 +158,8 @@ namespace TALVEBEX
             ClientSize = new Size(780, 560);
             Name = "WifiF1";
             Load += WifiF1_Load;
-            FormClosing += (sender, e) => SaveOnHide();
-            VisibleChanged += (sender, e) => { if (!Visible) SaveOnHide(); };
+            FormClosing += (sender, e) => OffUiThread(ParameterSave);
+            VisibleChanged += (sender, e) => { if (!Visible) OffUiThread(ParameterSave); };
             AttachPort(serialPort1, textBox_comrev);
         }
     }

@@ -186,7 +186,7 @@ namespace TALVEBEX
 			ClientSize = new Size(880, 640);
 
 			// 处理函数在界面线程上 BeginInvoke 后又 EndInvoke：Mono 的 EndInvoke 在界面线程上永远等待，故从工作线程调用它
-			button_comselect.Click += (s, e) => System.Threading.ThreadPool.QueueUserWorkItem(o => button_comselect_Click(s, e));
+			button_comselect.Click += (s, e) => OffUiThread(() => button_comselect_Click(s, e));
 			OPenPort.Click += OPenPort_Click;
 			button1.Click += Read_All_Click;
 			Restart.Click += Restart_Click;

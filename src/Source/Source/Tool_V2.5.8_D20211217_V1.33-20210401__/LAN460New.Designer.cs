@@ -86,7 +86,7 @@ namespace TALVEBEX
 
             // 工具栏
             var toolbar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
-            this.chooseProduct = Btn("返回", chooseProduct_Click);
+            this.chooseProduct = Btn("返回", (sender, e) => OffUiThread(() => chooseProduct_Click(sender, e)));   // 其中 EndInvoke 在界面线程上：Mono 下会永远等待
             this.com_select = Btn("串口设置", com_select_Click);
             this.OPenPort = Btn("打开/关闭串口", OPenPort_Click);
             this.OPenPort.Image = Properties.Resources.软件图标01_16;

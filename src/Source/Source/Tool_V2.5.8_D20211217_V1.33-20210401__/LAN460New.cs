@@ -429,6 +429,7 @@ namespace TALVEBEX
             try
             {
                 IAsyncResult ar = OPenPort.BeginInvoke(new SpecialDelegate(ChooseProductFunction));
+                OPenPort.EndInvoke(ar);
             }
             catch (Exception err)
             {
