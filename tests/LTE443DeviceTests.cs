@@ -15,8 +15,8 @@ namespace TALVEBEX.Tests
         static Rig Open()
         {
             var rig = new Rig("LTE443");
+            rig.Get<System.Timers.Timer>("RefreshTimer").Stop();//时钟读取不与各组交错（L4 另测）；端口打开前停，免得已在进行的一次仍排入读取
             rig.OpenPort("comboBox_comport", "open_com");
-            rig.Get<System.Timers.Timer>("RefreshTimer").Stop();//时钟读取不与各组交错（L4 另测）
             return rig;
         }
 

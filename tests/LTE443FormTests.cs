@@ -15,8 +15,8 @@ namespace TALVEBEX.Tests
         static Rig Open(bool clock = false)
         {
             var rig = new Rig("LTE443");
-            rig.OpenPort("comboBox_comport", "open_com");
             if (!clock) rig.Get<System.Timers.Timer>("RefreshTimer").Stop();
+            rig.OpenPort("comboBox_comport", "open_com");
             Assert.True(Idle(rig));
             return rig;
         }

@@ -130,8 +130,7 @@ namespace TALVEBEX
         //串口列表与各下拉框的初始选择
         private void parameterLoad()
         {
-            comboBox_comport.Items.Clear();
-            comboBox_comport.Items.AddRange(SerialPort.GetPortNames());
+            RefreshPortList(comboBox_comport);
             comboBox_combaud.SelectedItem = "9600";
             rs485_baud.SelectedItem = "9600";
             rs485_data.SelectedIndex = 1;

@@ -48,6 +48,17 @@ namespace TALVEBEX
             }
         }
 
+        /// <summary>端口列表：本机的串口，选中第一个</summary>
+        protected void RefreshPortList(ComboBox ports)
+        {
+            ports.Items.Clear();
+            ports.Items.AddRange(SerialPort.GetPortNames());
+            if (ports.Items.Count > 0)
+            {
+                ports.SelectedIndex = 0;
+            }
+        }
+
         /// <summary>按端口面板的选择打开串口（校验位：无/奇/偶，停止位：1/2）</summary>
         protected void OpenComPort(ComboBox port, ComboBox baud, ComboBox data, ComboBox parity, ComboBox stop)
         {

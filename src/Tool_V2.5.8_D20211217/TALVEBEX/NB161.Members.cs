@@ -21,11 +21,7 @@ namespace TALVEBEX
 		{
 			InitializeComponent();
 			Socket_1_Table = new Control[] { dtulinkmode1, targetip1, targetport1, registmode1, registcontent1, registformat1, registdata1, hearttime1, heartformat1, heart1 };
-			foreach (string s in System.IO.Ports.SerialPort.GetPortNames())
-			{
-				comboBox_comport.Items.Add(s);
-				comboBox_comport.SelectedIndex = 0;
-			}
+			RefreshPortList(comboBox_comport);
 		}
 
 		/// <summary>发送 +++ 进入配置状态</summary>

@@ -24,12 +24,7 @@ namespace TALVEBEX
 
         private void RefreshPortButton_Click(object sender, EventArgs e)
         {
-            comboBox_comport.Items.Clear();
-            foreach (string s in System.IO.Ports.SerialPort.GetPortNames())
-            {
-                comboBox_comport.Items.Add(s);
-                comboBox_comport.SelectedIndex = 0;
-            }
+            RefreshPortList(comboBox_comport);
         }
 
         private void SerialSelecteEnabledChange(bool State)
