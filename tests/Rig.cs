@@ -20,6 +20,7 @@ namespace TALVEBEX.Tests
         static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
         readonly Process socat, simulator;
         public readonly string PortName;
+        readonly string device;
         public Program Chooser;
         public Form Form;
 
@@ -27,9 +28,8 @@ namespace TALVEBEX.Tests
         {
             int n = Interlocked.Increment(ref next);
             PortName = "/dev/ttyUSB" + n;
-            string device = "/tmp/talvebex-device" + n;
-            File.Delete(PortName);   // links a killed socat left behind
-            File.Delete(device);
+            device = "/tmp/talvebex-device" + n;
+            RemoveLinks();
             socat = Process.Start("socat", $"pty,raw,echo=0,link={PortName} pty,raw,echo=0,link={device}");
             WaitFor(() => File.Exists(PortName) && File.Exists(device), 5000);
             string mode = model == "LTE443" ? "modbus" : "at " + model;
@@ -110,6 +110,14 @@ namespace TALVEBEX.Tests
             {
                 try { p.Kill(); p.WaitForExit(); } catch (Exception) { }
             }
+            RemoveLinks();
+        }
+
+        /// <summary>The pty links: a killed socat leaves them behind</summary>
+        void RemoveLinks()
+        {
+            File.Delete(PortName);
+            File.Delete(device);
         }
     }
 }
