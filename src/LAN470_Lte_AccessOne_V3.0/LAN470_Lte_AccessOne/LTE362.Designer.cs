@@ -79,15 +79,6 @@ namespace TALVEBEX
             return control;
         }
 
-        FlowLayoutPanel Page(string title)
-        {
-            var page = new TabPage(title);
-            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
-            page.Controls.Add(flow);
-            tabControl1.TabPages.Add(page);
-            return flow;
-        }
-
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
@@ -115,7 +106,7 @@ namespace TALVEBEX
             tabControl1 = new TabControl { Name = "tabControl1", Dock = DockStyle.Fill };
 
             // 自定义轮询
-            var poll = Page("自定义轮询");
+            var poll = AddPage(tabControl1, "自定义轮询");
             PollMode = Add(poll, "轮询", Combo("PollMode", "关闭", "开启"));
             jsonPollEn = Add(poll, "JSON轮询", Combo("jsonPollEn", "关闭", "开启"));
             PollingTime = Add(poll, "轮询间隔", Box("PollingTime", 70));
@@ -133,7 +124,7 @@ namespace TALVEBEX
             str1 = str[0]; str2 = str[1]; str3 = str[2]; str4 = str[3]; str5 = str[4]; str6 = str[5]; str7 = str[6]; str8 = str[7]; str9 = str[8]; str10 = str[9];
 
             // HTTP
-            var http = Page("HTTP");
+            var http = AddPage(tabControl1, "HTTP");
             ComboBox[] mode = new ComboBox[4], head = new ComboBox[4], re = new ComboBox[4];
             TextBox[] url = new TextBox[4], info = new TextBox[4];
             for (int i = 0; i < 4; i++)
@@ -152,7 +143,7 @@ namespace TALVEBEX
             HTTPHeadInformation1 = info[0]; HTTPHeadInformation2 = info[1]; HTTPHeadInformation3 = info[2]; HTTPHeadInformation4 = info[3];
 
             // 串口2 / GPS
-            var gps = Page("串口2/GPS");
+            var gps = AddPage(tabControl1, "串口2/GPS");
             SerialPort2WorkMode = Add(gps, "串口2 模式", Combo("SerialPort2WorkMode", "模式0", "模式1", "模式2", "模式3"));
             SerialPort2BaudRate = Add(gps, "波特率", EditCombo("SerialPort2BaudRate", "1200", "2400", "4800", "9600", "19200", "38400", "57600", "115200"), true);
             SerialProt2DataLen = Add(gps, "数据位", Combo("SerialProt2DataLen", "8", "7"));
@@ -169,7 +160,7 @@ namespace TALVEBEX
             GPS8 = Add(gps, "GPS8", Combo("GPS8", "0", "1", "2", "3", "4", "5", "6"), true);
 
             // MQTT / 阿里云
-            var mqtt = Page("MQTT/阿里云");
+            var mqtt = AddPage(tabControl1, "MQTT/阿里云");
             TextBox[] ip = new TextBox[4], port = new TextBox[4], aip = new TextBox[4], aport = new TextBox[4];
             ComboBox[] amode = new ComboBox[4];
             for (int i = 0; i < 4; i++)

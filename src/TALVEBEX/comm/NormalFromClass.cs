@@ -59,6 +59,16 @@ namespace TALVEBEX
             }
         }
 
+        /// <summary>设计器用：在 tabs 中加一页，页内为自动排列、可滚动的面板</summary>
+        protected static FlowLayoutPanel AddPage(TabControl tabs, string title)
+        {
+            var page = new TabPage(title);
+            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
+            page.Controls.Add(flow);
+            tabs.TabPages.Add(page);
+            return flow;
+        }
+
         /// <summary>按端口面板的选择打开串口（校验位：无/奇/偶，停止位：1/2）</summary>
         protected void OpenComPort(ComboBox port, ComboBox baud, ComboBox data, ComboBox parity, ComboBox stop)
         {

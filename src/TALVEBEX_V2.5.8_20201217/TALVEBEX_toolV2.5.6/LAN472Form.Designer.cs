@@ -35,15 +35,6 @@ namespace TALVEBEX
             return box;
         }
 
-        static FlowLayoutPanel Page(TabControl tabs, string text)
-        {
-            var page = new TabPage(text);
-            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
-            page.Controls.Add(flow);
-            tabs.TabPages.Add(page);
-            return flow;
-        }
-
         /// <summary>十条轮询串：使能勾选框加内容</summary>
         static void PollStrings(Control page, string prefix, CheckBox[] enables, ComboBox[] strings)
         {
@@ -94,7 +85,7 @@ namespace TALVEBEX
 
             // 参数页
             var tabs = new TabControl { Dock = DockStyle.Fill };
-            var net = Page(tabs, "网络参数");
+            var net = AddPage(tabs, "网络参数");
             this.DHCP = Combo(net, "IP获取方式", "DHCP", "静态IP", "DHCP");
             this.LocalIp = Combo(net, "本地IP", "LocalIp");
             this.Gateway = Combo(net, "网关", "Gateway");
@@ -108,7 +99,7 @@ namespace TALVEBEX
 
             for (int n = 1; n <= 2; n++)
             {
-                var s = Page(tabs, "串口" + n);
+                var s = AddPage(tabs, "串口" + n);
                 var baud = Combo(s, "波特率", "BaudRate" + n, "1200", "2400", "4800", "9600", "19200", "38400", "57600", "115200", "230400", "460800");
                 var data = Combo(s, "数据位", "DataBit" + n, "8", "7");
                 var parity = Combo(s, "校验位", "Parity" + n, "NONE", "ODD", "EVEN");
@@ -130,7 +121,7 @@ namespace TALVEBEX
                 var htime = Combo(s, "心跳间隔(s)", "HeartTime" + n);
                 var pen = Combo(s, "自定义轮询", "S" + n + "PollEn", OffOn);
                 var ptime = Combo(s, "轮询间隔(s)", "S" + n + "PollTime");
-                var p = Page(tabs, "串口" + n + "轮询串");
+                var p = AddPage(tabs, "串口" + n + "轮询串");
                 var enables = new CheckBox[10];
                 var strings = new ComboBox[10];
                 PollStrings(p, "S" + n, enables, strings);

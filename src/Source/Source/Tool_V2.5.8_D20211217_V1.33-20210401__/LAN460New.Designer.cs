@@ -44,14 +44,6 @@ namespace TALVEBEX
 
         private void InitializeComponent()
         {
-            FlowLayoutPanel Page(string title)
-            {
-                var page = new TabPage(title);
-                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
-                page.Controls.Add(flow);
-                tabControl1.TabPages.Add(page);
-                return flow;
-            }
             void Row(FlowLayoutPanel p, string label, params Control[] controls)
             {
                 p.Controls.Add(new Label { Text = label, Width = 130, TextAlign = ContentAlignment.MiddleRight });
@@ -122,7 +114,7 @@ namespace TALVEBEX
                 new Label { Text = "停止位", AutoSize = true }, comboBox_comstop, RefreshPortButton });
 
             // 网络参数
-            var net = Page("网络参数");
+            var net = AddPage(tabControl1, "网络参数");
             this.ComboBoxDHCP = Combo(net, "IP获取方式", "静态IP", "DHCP");
             this.lIp = Edit(net, "本机IP");
             this.gw = Edit(net, "网关");
@@ -140,7 +132,7 @@ namespace TALVEBEX
             this.version = Combo(net, "固件版本");
 
             // 串口参数
-            var uart = Page("串口参数");
+            var uart = AddPage(tabControl1, "串口参数");
             this.baudRate = Combo(uart, "波特率", bauds);
             this.dataLen = Combo(uart, "数据位", "8", "7");
             this.parity = Combo(uart, "校验位", "NONE", "ODD", "EVEN");
@@ -150,7 +142,7 @@ namespace TALVEBEX
             this.tcpModbusEn = Combo(uart, "Modbus TCP转RTU", onOff);
 
             // 工作模式与服务器
-            var work = Page("工作模式");
+            var work = AddPage(tabControl1, "工作模式");
             this.WorkMode = Combo(work, "工作模式", "TCP客户端", "TCP服务器", "UDP客户端", "UDP服务器", "HTTP客户端",
                                   "云透传", "双链路TCP客户端", "双链路UDP客户端", "MQTT客户端");
             this.keepServerAlive = Combo(work, "服务器保活", onOff);
@@ -172,7 +164,7 @@ namespace TALVEBEX
             this.cloudPassword = Edit(work, "云透传 密码");
 
             // 注册包、心跳包
-            var regis = Page("注册/心跳");
+            var regis = AddPage(tabControl1, "注册/心跳");
             this.regisEn = Combo(regis, "注册包", "关闭", "MAC地址", "自定义");
             this.sendMode = Combo(regis, "发送方式", "连接时发送", "数据前发送", "两者都发送");
             this.rDataType = Combo(regis, "注册包格式", "ASCII", "HEX");
@@ -184,7 +176,7 @@ namespace TALVEBEX
             this.netSplit = Combo(regis, "心跳/注册包发往", "网络", "串口");
 
             // 轮询
-            var poll = Page("轮询");
+            var poll = AddPage(tabControl1, "轮询");
             this.pollEn = Combo(poll, "轮询", onOff);
             this.pollTime = Combo(poll, "轮询间隔(ms)", "1000", "5000", "10000");
             TextBox[] strs = new TextBox[10];
@@ -204,7 +196,7 @@ namespace TALVEBEX
             crc6 = crcs[5]; crc7 = crcs[6]; crc8 = crcs[7]; crc9 = crcs[8]; crc10 = crcs[9];
 
             // HTTP
-            var http = Page("HTTP");
+            var http = AddPage(tabControl1, "HTTP");
             this.lHttpPort = Edit(http, "本地端口");
             this.rHttpPort = Edit(http, "远程端口");
             this.rHttpTarget = Edit(http, "目标地址");

@@ -180,7 +180,7 @@ namespace TALVEBEX
             textBox_comrev = new TextBox { Name = "textBox_comrev", Dock = DockStyle.Bottom, Multiline = true, ScrollBars = ScrollBars.Vertical, Height = 160 };
             tabControl1 = new TabControl { Name = "tabControl1", Dock = DockStyle.Fill };
             // 基本参数
-            var page = NewPage("基本参数");
+            var page = AddPage(tabControl1, "基本参数");
             Version = NewTextBox(page, "Version", "版本", 240);
             NetStatus = NewCheckBox(page, "NetStatus", "网络状态");
             EquipStatus = NewCheckBox(page, "EquipStatus", "设备状态");
@@ -201,7 +201,7 @@ namespace TALVEBEX
             PollingTime = NewTextBox(page, "PollingTime", "轮询时间");
             StrFormat = NewCheckBox(page, "StrFormat", "轮询字串HEX");
             // 轮询字串
-            page = NewPage("轮询字串");
+            page = AddPage(tabControl1, "轮询字串");
             CrcEn1 = NewCheckBox(page, "CrcEn1", "字串1使能");
             crc1 = NewCheckBox(page, "crc1", "CRC");
             str1 = NewTextBox(page, "str1", "字串1", 300);
@@ -243,7 +243,7 @@ namespace TALVEBEX
             str10 = NewTextBox(page, "str10", "字串10", 300);
             page.SetFlowBreak(str10, true);
             // 通道1
-            page = NewPage("通道1");
+            page = AddPage(tabControl1, "通道1");
             dtulinkmode1 = NewComboBox(page, "dtulinkmode1", "协议", "TCP", "UDP");
             targetip1 = NewTextBox(page, "targetip1", "服务器", 200);
             targetport1 = NewTextBox(page, "targetport1", "端口");
@@ -269,7 +269,7 @@ namespace TALVEBEX
             DtuCloudaccount1 = NewTextBox(page, "DtuCloudaccount1", "账号");
             DtuCloudPassword1 = NewTextBox(page, "DtuCloudPassword1", "密码");
             // 通道2
-            page = NewPage("通道2");
+            page = AddPage(tabControl1, "通道2");
             dtulinkmode2 = NewComboBox(page, "dtulinkmode2", "协议", "TCP", "UDP");
             targetip2 = NewTextBox(page, "targetip2", "服务器", 200);
             targetport2 = NewTextBox(page, "targetport2", "端口");
@@ -295,7 +295,7 @@ namespace TALVEBEX
             DtuCloudaccount2 = NewTextBox(page, "DtuCloudaccount2", "账号");
             DtuCloudPassword2 = NewTextBox(page, "DtuCloudPassword2", "密码");
             // 通道3
-            page = NewPage("通道3");
+            page = AddPage(tabControl1, "通道3");
             dtulinkmode3 = NewComboBox(page, "dtulinkmode3", "协议", "TCP", "UDP");
             targetip3 = NewTextBox(page, "targetip3", "服务器", 200);
             targetport3 = NewTextBox(page, "targetport3", "端口");
@@ -321,7 +321,7 @@ namespace TALVEBEX
             DtuCloudaccount3 = NewTextBox(page, "DtuCloudaccount3", "账号");
             DtuCloudPassword3 = NewTextBox(page, "DtuCloudPassword3", "密码");
             // 通道4
-            page = NewPage("通道4");
+            page = AddPage(tabControl1, "通道4");
             dtulinkmode4 = NewComboBox(page, "dtulinkmode4", "协议", "TCP", "UDP");
             targetip4 = NewTextBox(page, "targetip4", "服务器", 200);
             targetport4 = NewTextBox(page, "targetport4", "端口");
@@ -357,15 +357,6 @@ namespace TALVEBEX
             PerformLayout();
             AttachPort(serialPort1, textBox_comrev);
             serialPort1.DataReceived += ReceiveAtText;
-        }
-
-        FlowLayoutPanel NewPage(string title)
-        {
-            var tab = new TabPage(title);
-            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
-            tab.Controls.Add(flow);
-            tabControl1.TabPages.Add(tab);
-            return flow;
         }
 
         static void NewLabel(Control parent, string text)
