@@ -226,6 +226,23 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
+        public void GpsReportAndPollString6GoToTheDevice()
+        {
+            using (var rig = Open())
+            {
+                Index(rig, "comboBox39", 1); rig.SetText("textBox116", "010300000002");
+                Run(rig, "Button84", "Button92");
+                Index(rig, "comboBox39", 0);
+                Run(rig, "Button25");
+                Assert.Equal(1, Index(rig, "comboBox39"));
+                Assert.Equal(new[] { 0x3031, 0x3033, 0x3030, 0x3030, 0x3030, 0x3032, 0 }, DeviceHolds(rig, rig.Get<int>("PollString6"), 7));
+                Index(rig, "comboBox39", 0);
+                Run(rig, "Button84");
+                Assert.Equal(new[] { 0 }, DeviceHolds(rig, rig.Get<int>("GPSENABLE"), 1));
+            }
+        }
+
+        [Fact]
         public void AValueOutsideTheChoicesIsAnErrorLineAndTheGroupGoesOn()
         {
             using (var rig = Open())

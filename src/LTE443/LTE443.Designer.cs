@@ -183,7 +183,7 @@ namespace TALVEBEX
             Button16, Button15, Button22, Button21, Button19, SetReportTimebutton, button103, Button35, Button13, Button36, Button71, Button66,
             Button67, Button68, Button70, Button69, button91, button96, button94, Button85, Button86, Button88, Button87, Button90,
             Button89, Button79, Button78, Button77, Button76, Button75, Button73, Button74, Button80, Button81, Button83, Button82,
-            Button72, Button25, button101,
+            Button72, Button25, button101, Button84, Button92,
             Conditional_set1, Conditional_set2, Conditional_set3, Conditional_set4, Conditional_set5, Conditional_set6, Conditional_set7, Conditional_set8;
         private ComboBox comboBox_comport, comboBox_combaud, comboBox_comdata, comboBox_comparity, comboBox_comstop, comboBox_dev,
             comboBox1, comboBox2, comboBox3, comboBox4, comboBox5, comboBox6, comboBox9, comboBox10, comboBox11, comboBox13, comboBox14, comboBox15,
@@ -513,8 +513,7 @@ namespace TALVEBEX
             Row(p, "TCP Modbus", comboBox50, button91 = Btn("button91", "设置", button91_Click_1));
             Row(p, "透传模式", comboBox52, button96 = Btn("button96", "设置", button96_Click));
             Row(p, "远程DO延时", textBox123, comboBox51, button94 = Btn("button94", "设置", button94_Click));
-            Row(p, "GPS上报", comboBox39);
-            Row(p, "TCP Modbus状态", comboBox40);
+            Row(p, "GPS上报", comboBox39, Button84 = Btn("Button84", "设置", (sender, e) => AddMyList(SetGPSReportEnableFunction)));
             textBox109 = Box("textBox109", 80);
             textBox111 = Box("textBox111", 300); textBox112 = Box("textBox112", 300); textBox113 = Box("textBox113", 300);
             textBox114 = Box("textBox114", 300); textBox115 = Box("textBox115", 300); textBox116 = Box("textBox116", 300);
@@ -524,7 +523,7 @@ namespace TALVEBEX
             Row(p, "轮询字串3", textBox113, Button87 = Btn("Button87", "设置", Button87_Click));
             Row(p, "轮询字串4", textBox114, Button90 = Btn("Button90", "设置", Button90_Click));
             Row(p, "轮询字串5", textBox115, Button89 = Btn("Button89", "设置", Button89_Click));
-            Row(p, "轮询字串6", textBox116);
+            Row(p, "轮询字串6", textBox116, Button92 = Btn("Button92", "设置", (sender, e) => AddMyList(SetPollString6Function)));
 
             //LoRa
             p = Page("LoRa");
