@@ -12,8 +12,9 @@ namespace TALVEBEX.Tests
 
         static void Send(Rig rig, string command)
         {
+            int before = rig.Text("textBox_comrev").Length;
             rig.Ui(() => rig.Get<SerialPort>("serialPort1").Write(command + "\r\n"));
-            Assert.True(Shows(rig, "OK"));
+            Assert.True(Rig.WaitFor(() => rig.Text("textBox_comrev").Substring(before).Contains("OK"), 10000));
         }
 
         static void Read(Rig rig, string expect)
@@ -66,13 +67,15 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
-        public void Read_ChannelMissingFromTheAnswer_PrintsItsOwnErrorLine()
+        public void Read_ChannelMissingOrOutOfRange_PrintsItsOwnErrorLine()
         {
             using (var rig = new Rig("LTE395"))
             {
                 rig.OpenPort();
                 Send(rig, "AT+DSCADDR=3,none");
+                Send(rig, "AT+DTUCLOUD=3,\"user2\",\"pass2\",2");
                 Read(rig, "通道3 TCP/UDP 服务器 读取错误");
+                Assert.Contains("\n 云参数 读取错误", rig.Text("textBox_comrev"));
                 Assert.DoesNotContain("通道2 TCP/UDP", rig.Text("textBox_comrev"));
                 Assert.DoesNotContain("获取当前参数成功", rig.Text("textBox_comrev"));
                 Assert.Equal("10.0.0.4", rig.Text("targetip4"));

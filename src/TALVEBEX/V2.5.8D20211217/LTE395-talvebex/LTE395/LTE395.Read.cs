@@ -99,14 +99,14 @@ namespace TALVEBEX
                 if (!AskUartcfg()) strError += "\r\n 串口参数 读取错误\r\n";
                 if (!AskPollTime()) strError += "\r\n 轮询参数 读取错误\r\n";
                 if (!AskWorkMode()) strError += "\r\n 工作模式 读取错误\r\n";
-                AskPollStr();
-                AskDSCADDR();
-                AskTCPKEEP();
-                AskDTUID();
-                AskHeart();
-                AskDTUPacket();
-                AskDTUCLOUD();
-                AskDtuStatus();
+                if (!AskPollStr()) strError += "\r\n 自定义轮询 字串 读取错误\r\n";
+                if (!AskDSCADDR()) strError += "\r\n TCP/UDP 服务器 读取错误\r\n";
+                if (!AskTCPKEEP()) strError += "\r\n 协议心跳 读取错误\r\n";
+                if (!AskDTUID()) strError += "\r\n 注册包 读取错误\r\n";
+                if (!AskHeart()) strError += "\r\n 业务心跳 读取错误\r\n";
+                if (!AskDTUPacket()) strError += "\r\n 分包参数 读取错误\r\n";
+                if (!AskDTUCLOUD()) strError += "\r\n 云参数 读取错误\r\n";
+                if (!AskDtuStatus()) strError += "\r\n 设备状态 读取错误\r\n";
                 if (!AskVersion()) strError += "\r\n 版本 读取错误\r\n";
             }
             catch (Exception exp)
