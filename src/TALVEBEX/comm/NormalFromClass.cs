@@ -30,6 +30,7 @@ namespace TALVEBEX
         {
             ComPort = port;
             ReceiveBox = receiveBox;
+            Disposed += (sender, e) => port.Dispose();//关闭窗体即释放串口（Mono 的 SerialPort(IContainer) 不加入 components）
             SerialPump.Attach(port);
         }
 
@@ -170,21 +171,35 @@ namespace TALVEBEX
         #endregion
 
         #region 跨线程控件操作
+        //窗体关闭后（句柄已销毁）仍在运行的任务：不再更新它的控件，取值直接读
         static void UI(Control control, Action action)
         {
-            if (control.InvokeRequired)
+            try
             {
-                control.Invoke(action);
+                if (control.InvokeRequired)
+                {
+                    control.Invoke(action);
+                }
+                else
+                {
+                    action();
+                }
             }
-            else
+            catch (InvalidOperationException) when (!control.IsHandleCreated)
             {
-                action();
             }
         }
 
         static T UI<T>(Control control, Func<T> func)
         {
-            return control.InvokeRequired ? (T)control.Invoke(func) : func();
+            try
+            {
+                return control.InvokeRequired ? (T)control.Invoke(func) : func();
+            }
+            catch (InvalidOperationException) when (!control.IsHandleCreated)
+            {
+                return func();
+            }
         }
 
         public void LoadTextBoxText(Control control, string text) { UI(control, () => control.Text = text); }
@@ -218,8 +233,8 @@ namespace TALVEBEX
         }
 
         /// <summary>Blocking…：在界面线程上执行完才返回</summary>
-        public void BlockingLoadComboBoxSelectedIndex(ComboBox control, int index) { control.Invoke(new Action(() => control.SelectedIndex = index)); }
-        public void BlockingLoadButtonText(Control control, string text) { control.Invoke(new Action(() => control.Text = text)); }
+        public void BlockingLoadComboBoxSelectedIndex(ComboBox control, int index) { UI(control, () => control.SelectedIndex = index); }
+        public void BlockingLoadButtonText(Control control, string text) { UI(control, () => control.Text = text); }
         #endregion
     }
 }
