@@ -232,9 +232,9 @@ namespace TALVEBEX
             }
         }
 
-        /// <summary>Blocking…：在界面线程上执行完才返回</summary>
-        public void BlockingLoadComboBoxSelectedIndex(ComboBox control, int index) { UI(control, () => control.SelectedIndex = index); }
-        public void BlockingLoadButtonText(Control control, string text) { UI(control, () => control.Text = text); }
+        /// <summary>Blocking…：在界面线程上执行完才返回（UI 的 Invoke 本就如此，同 Load…）</summary>
+        public void BlockingLoadComboBoxSelectedIndex(ComboBox control, int index) { LoadComboBoxSelectedIndex(control, index); }
+        public void BlockingLoadButtonText(Control control, string text) { LoadTextBoxText(control, text); }
         #endregion
     }
 }
