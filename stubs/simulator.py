@@ -4,7 +4,9 @@
 simulator.py PATH modbus [ADDRESS]   a Modbus-RTU slave (default address 17): functions 1/5 on four
                                      relay coils, 3/4 read and 6/16 write 65536 holding registers,
                                      device name seeded at 0x1200, the clock in BCD at 0x0110.
-simulator.py PATH at MODEL           an AT-command DTU whose factory lines are models/MODEL.txt.
+simulator.py PATH at MODEL [data]    an AT-command DTU whose factory lines are models/MODEL.txt;
+                                     with 'data' it starts, as after power-on, in data mode: lines
+                                     go to the network unanswered until '+++' enters AT mode.
 
 PATH is the device end of the pty pair made by socat. The simulator keeps the device's state and
 answers from it: what is written is what later reads return.
@@ -84,8 +86,9 @@ class Modbus:
 class AtDevice:
     """Lines are '+KEY:VALUE'; a '[AT+...?]' header in the model file opens the group a read-all command answers."""
 
-    def __init__(self, model):
+    def __init__(self, model, data=False):
         self.model = model
+        self.data = data
         self.factory = []
         self.resolve = set()
         group = None
@@ -124,7 +127,10 @@ class AtDevice:
 
     def answer(self, command):
         if command == '+++':
+            self.data = False
             return 'OK\r\n'
+        if self.data:
+            return None
         if command in ('AT', 'AT&W'):
             return 'OK\r\n'
         if command == 'AT&F':
@@ -169,11 +175,12 @@ def serve(path, device):
                 command, text = text.replace('\r\n', '\n').split('\n', 1)
             else:
                 break
-            if command.strip():
-                os.write(fd, ('\r\n' + device.answer(command.strip())).encode('gb2312', 'replace'))
+            reply = device.answer(command.strip()) if command.strip() else None
+            if reply:
+                os.write(fd, ('\r\n' + reply).encode('gb2312', 'replace'))
         buf = b''   # a line still open after the pause is noise
 
 
 if __name__ == '__main__':
     path, mode = sys.argv[1], sys.argv[2]
-    serve(path, Modbus(int(sys.argv[3]) if len(sys.argv) > 3 else 17) if mode == 'modbus' else AtDevice(sys.argv[3]))
+    serve(path, Modbus(int(sys.argv[3]) if len(sys.argv) > 3 else 17) if mode == 'modbus' else AtDevice(sys.argv[3], sys.argv[4:] == ['data']))

@@ -124,13 +124,18 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
-        public void ReadWithThePortClosedSaysSo()
+        public void ReadAndFactoryResetWithThePortClosedSaySo()
         {
             using (var rig = new Rig("LAN460NEW"))
             {
                 rig.Click("Read");
                 Assert.True(Says(rig, "读取设备参数失败", 5000), rig.Text("textBox_comrev"));
                 Assert.Contains("未打开串口", rig.Text("textBox_comrev"));
+                rig.Ui(() => rig.Get<RichTextBox>("textBox_comrev").Clear());
+                rig.Click("Reset_Fac");
+                Assert.True(Says(rig, "未打开串口", 5000));
+                Assert.True(Rig.WaitFor(() => !rig.Get<bool>("isThreadAlive"), 3000));
+                Assert.DoesNotContain("成功", rig.Text("textBox_comrev"));
             }
         }
     }

@@ -16,12 +16,13 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
-        public void ReadAll_FillsEveryGroupFromTheDevice()
+        public void ReadAll_FromDataModeEntersAtModeAndFillsEveryGroup()
         {
-            using (var rig = new Rig("LAN472Form"))
+            using (var rig = new Rig("LAN472Form", "at LAN472Form data"))
             {
                 rig.OpenPort();
                 ReadAll(rig);
+                Assert.Contains("已经进入AT模式", Box(rig));
                 Assert.Equal("192.168.1.7", rig.Text("LocalIp"));
                 Assert.Equal("84:C2:E4:47:20:01", rig.Text("MAC"));
                 Assert.Equal("900", rig.Text("PortTime"));

@@ -226,10 +226,15 @@ namespace TALVEBEX.Tests
         }
 
         [Fact]
-        public void GpsReportAndPollString6GoToTheDevice()
+        public void GpsReportAndPollString6GoToTheDevice_ALongerStringIsRefused()
         {
             using (var rig = Open())
             {
+                rig.SetText("textBox111", new string('1', 42));   // 20 registers hold 40 characters
+                Run(rig, "Button86");
+                Assert.Contains("设置 轮询字串1 输入内容错误", rig.Text("textBox_comrev"));
+                Assert.DoesNotContain("CommandArrangeFunction2", rig.Text("textBox_comrev"));
+
                 Index(rig, "comboBox39", 1); rig.SetText("textBox116", "010300000002");
                 Run(rig, "Button84", "Button92");
                 Index(rig, "comboBox39", 0);

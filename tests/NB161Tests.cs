@@ -1,3 +1,4 @@
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
@@ -72,6 +73,23 @@ namespace TALVEBEX.Tests
                 Assert.Contains("【 Client ID 读取错误】", box);
                 Assert.DoesNotContain("【获取当前参数成功】", box);
                 Assert.Equal("mqtt.example.com", rig.Text("MqttIP1"));
+            }
+        }
+
+        [Fact]
+        public void ReadAll_AGroupTheDeviceLacksIsAnErrorAndTheCombosStillAct()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "talvebex-nb161-nomqtt");
+            string lines = File.ReadAllText(Rig.Stubs + "/models/NB161.txt");
+            File.WriteAllText(model + ".txt", lines.Substring(0, lines.IndexOf("[AT+MQTTALL?]")) + lines.Substring(lines.IndexOf("[AT+POLLALL?]")));
+            using (var rig = new Rig("NB161", "at " + model))
+            {
+                rig.OpenPort();
+                Read(rig);
+                Assert.Contains("【AT+MQTTALL 读取错误】", rig.Text("textBox_comrev"));
+                Assert.DoesNotContain("【获取当前参数成功】", rig.Text("textBox_comrev"));
+                rig.Ui(() => { rig.Get<ComboBox>("Dtucloud1").SelectedIndex = 1; rig.Get<ComboBox>("Dtucloud1").SelectedIndex = 0; });
+                Assert.False(Enabled(rig, "DtuCloudaccount1"));
             }
         }
 

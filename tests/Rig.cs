@@ -17,14 +17,14 @@ namespace TALVEBEX.Tests
     public sealed class Rig : IDisposable
     {
         static int next = int.Parse(Environment.GetEnvironmentVariable("TALVEBEX_TTY_BASE") ?? "40");
-        static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
+        public static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
         readonly Process socat, simulator;
         public readonly string PortName;
         readonly string device;
         public Program Chooser;
         public Form Form;
 
-        public Rig(string model)
+        public Rig(string model, string simulatorArgs = null)
         {
             int n = Interlocked.Increment(ref next);
             PortName = "/dev/ttyUSB" + n;
@@ -32,7 +32,7 @@ namespace TALVEBEX.Tests
             RemoveLinks();
             socat = Process.Start("socat", $"pty,raw,echo=0,link={PortName} pty,raw,echo=0,link={device}");
             WaitFor(() => File.Exists(PortName) && File.Exists(device), 5000);
-            string mode = model == "LTE443" ? "modbus" : "at " + model;
+            string mode = simulatorArgs ?? (model == "LTE443" ? "modbus" : "at " + model);
             simulator = Process.Start("python3", $"{Stubs}/simulator.py {device} {mode}");
             Thread.Sleep(300);
             Chooser = (Program)Host.Invoke(new Func<Program>(() => { var c = new Program(); c.Show(); return c; }));
@@ -90,6 +90,12 @@ namespace TALVEBEX.Tests
             });
             Click(button);
             Assert.True(WaitFor(() => Ui(() => Get<System.IO.Ports.SerialPort>("serialPort1").IsOpen), 5000), "port did not open");
+        }
+
+        /// <summary>Bytes the device sends, written on the device's end of the line beside the simulator</summary>
+        public void DeviceSends(byte[] data)
+        {
+            using (var line = new FileStream(device, FileMode.Open, FileAccess.Write)) line.Write(data, 0, data.Length);
         }
 
         public static bool WaitFor(Func<bool> condition, int milliseconds)

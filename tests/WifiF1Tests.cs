@@ -1,4 +1,5 @@
 using System.IO.Ports;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -21,6 +22,12 @@ namespace TALVEBEX.Tests
                 rig.SetText("textBox_comsend", "41 54 0D 0A");   // AT\r\n
                 rig.Click("button_send");
                 Assert.True(Rig.WaitFor(() => rig.Text("textBox_comrev").Contains("->Rx:0D 0A 4F 4B 0D 0A"), 3000), rig.Text("textBox_comrev"));
+                foreach (var chunk in new[] { new byte[] { 1, 2, 3 }, new byte[] { 4, 5 }, new byte[] { 6 } })
+                {
+                    rig.DeviceSends(chunk);
+                    System.Threading.Thread.Sleep(600);   // each its own DataReceived
+                }
+                Assert.Equal(new byte[] { 0x0D, 0x0A, 0x4F, 0x4B, 0x0D, 0x0A, 1, 2, 3, 4, 5, 6 }, rig.Get<byte[]>("strComRecvHex").Take(12));
             }
         }
 

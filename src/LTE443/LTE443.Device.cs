@@ -75,14 +75,17 @@ namespace TALVEBEX
             try
             {
                 listening = true;
-                int n = serialPort1.BytesToRead;
-                if (ReceiveLen + n > response.Length)
+                lock (response)//发送时清空接收区与此处不交错
                 {
-                    serialPort1.DiscardInBuffer();
-                    return;
+                    int n = serialPort1.BytesToRead;
+                    if (ReceiveLen + n > response.Length)
+                    {
+                        serialPort1.DiscardInBuffer();
+                        return;
+                    }
+                    ReceiveLen += serialPort1.Read(response, ReceiveLen, n);
+                    repeatCount = 0;
                 }
-                ReceiveLen += serialPort1.Read(response, ReceiveLen, n);
-                repeatCount = 0;
             }
             catch (Exception ex)
             {
@@ -101,9 +104,12 @@ namespace TALVEBEX
             {
                 DisplayReceiveOrSendData(response, ReceiveLen, false);//上一帧应答还没显示
             }
-            Array.Clear(response, 0, response.Length);
-            ReceiveLen = 0;
-            repeatCount = 0;
+            lock (response)
+            {
+                Array.Clear(response, 0, response.Length);
+                ReceiveLen = 0;
+                repeatCount = 0;
+            }
             serialPort1.Write(data, 0, data.Length);
             DisplayReceiveOrSendData(data, data.Length, true);
         }

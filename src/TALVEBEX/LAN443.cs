@@ -183,7 +183,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串1 输入内容错误");
                         return;
@@ -240,7 +240,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串2 输入内容错误");
                         return;
@@ -296,7 +296,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串3 输入内容错误");
                         return;
@@ -352,7 +352,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串4 输入内容错误");
                         return;
@@ -408,7 +408,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串5 输入内容错误");
                         return;
@@ -464,7 +464,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    if (str_textbox.Length > 28 * 2 || 0 != (str_textbox.Length % 2))
+                    if (str_textbox.Length > 20 * 2 || 0 != (str_textbox.Length % 2))
                     {
                         Printf("\r\n 设置 轮询字串6 输入内容错误");
                         return;
@@ -822,8 +822,9 @@ namespace TALVEBEX
                     search_cnt++;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Printf("\r\n 搜索异常：" + ex.Message.ToString());
             }
             finally
             {

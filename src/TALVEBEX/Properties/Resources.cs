@@ -8,7 +8,8 @@ namespace TALVEBEX.Properties
     internal static class Resources
     {
         static Bitmap Blank(int size) { return new Bitmap(size, size); }
-        static Icon BlankIcon() { return Icon.FromHandle(Blank(32).GetHicon()); }
+        static readonly Icon blankIcon = Icon.FromHandle(Blank(32).GetHicon());   //一个句柄，每次取用不再新建
+        static Icon BlankIcon() { return blankIcon; }
 
         internal static Icon UnMark1 { get { return BlankIcon(); } }
         internal static Icon jalnonex { get { return BlankIcon(); } }

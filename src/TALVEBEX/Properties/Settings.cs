@@ -17,6 +17,7 @@ namespace TALVEBEX.Properties
         [UserScopedSetting, DefaultSettingValue("0")] public int StopBit1SAVE { get { return (int)this["StopBit1SAVE"]; } set { this["StopBit1SAVE"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int comboBox1Save { get { return (int)this["comboBox1Save"]; } set { this["comboBox1Save"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int wifimodeSave { get { return (int)this["wifimodeSave"]; } set { this["wifimodeSave"] = value; } }
+        [UserScopedSetting, DefaultSettingValue("0")] public int wifimodeSave1 { get { return (int)this["wifimodeSave1"]; } set { this["wifimodeSave1"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string WIFISSIDSave { get { return (string)this["WIFISSIDSave"]; } set { this["WIFISSIDSave"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string WIFIPasswordSave { get { return (string)this["WIFIPasswordSave"]; } set { this["WIFIPasswordSave"] = value; } }
         [UserScopedSetting, DefaultSettingValue("0")] public int DHCPSave { get { return (int)this["DHCPSave"]; } set { this["DHCPSave"] = value; } }

@@ -109,7 +109,7 @@ namespace TALVEBEX
             TargetPort.Text = Settings.Default.TargetPortSave;
             LocalPort.Text = Settings.Default.LocalPortSave;
 
-            wifimode1.SelectedIndex = Settings.Default.wifimodeSave;
+            wifimode1.SelectedIndex = Settings.Default.wifimodeSave1;
             WIFISSID1.Text = Settings.Default.WIFISSIDSave1;
             WIFIPassword1.Text = Settings.Default.WIFIPasswordSave1;
             DHCP1.SelectedIndex = Settings.Default.DHCPSave1;
@@ -199,7 +199,7 @@ namespace TALVEBEX
                 Settings.Default.TargetPortSave = TargetPort.Text;
                 Settings.Default.LocalPortSave = LocalPort.Text;
 
-                Settings.Default.wifimodeSave = wifimode1.SelectedIndex;
+                Settings.Default.wifimodeSave1 = wifimode1.SelectedIndex;
                 Settings.Default.WIFISSIDSave1 = WIFISSID1.Text;
                 Settings.Default.WIFIPasswordSave1 = WIFIPassword1.Text;
                 Settings.Default.DHCPSave1 = DHCP1.SelectedIndex;
@@ -288,9 +288,9 @@ namespace TALVEBEX
                             Printf(buf[i].ToString("X2"));//因为要访问UI资源，所以需要使用invoke方式同步ui→→sp
                             Printf(" ");
                         }
-                        buf.CopyTo(strComRecvHex, strComRecvHexIndex);
+                        if (strComRecvHexIndex + n <= strComRecvHex.Length) buf.CopyTo(strComRecvHex, strComRecvHexIndex);
                         Printf("\r\n");
-                        strComRecvHexIndex = n;//更新接收到数据的索引值	
+                        strComRecvHexIndex += n;//更新接收到数据的索引值	
                     }
                     else
                     {
@@ -309,8 +309,8 @@ namespace TALVEBEX
                             Printf(buf[i].ToString("X2"));//因为要访问UI资源，所以需要使用invoke方式同步ui→→sp
                             Printf(" ");
                         }
-                        buf.CopyTo(strComRecvHex, strComRecvHexIndex);
-                        strComRecvHexIndex = n;//更新接收到数据的索引值	
+                        if (strComRecvHexIndex + n <= strComRecvHex.Length) buf.CopyTo(strComRecvHex, strComRecvHexIndex);
+                        strComRecvHexIndex += n;//更新接收到数据的索引值	
                     }
                     else
                     {
@@ -516,11 +516,7 @@ namespace TALVEBEX
                         }
                         else
                         {
-                            string strtemp = "";
-                            for (int i = 0; i < bytedata.Length; i++)
-                            {
-                                strtemp += Convert.ToChar(bytedata[i]);
-                            }
+                            string strtemp = Unicode.GetString(bytedata);
                             Printf(strtemp);
                         }
                     }
@@ -537,11 +533,7 @@ namespace TALVEBEX
                         }
                         else
                         {
-                            string strtemp = "";
-                            for (int i = 0; i < bytedata.Length; i++)
-                            {
-                                strtemp += Convert.ToChar(bytedata[i]);
-                            }
+                            string strtemp = Unicode.GetString(bytedata);
                             Printf(strtemp);
                         }
                     }

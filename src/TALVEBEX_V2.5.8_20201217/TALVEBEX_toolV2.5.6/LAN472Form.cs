@@ -337,6 +337,12 @@ namespace TALVEBEX
                         Printf("\r\n 读取参数失败\r\n");
                         return;
                     }
+                    SerialPortWrite("AT+ALL?", true);
+                    if (!AtCmdIsOK("OK", WaitTime))
+                    {
+                        Printf("\r\n 读取参数失败\r\n");
+                        return;
+                    }
                 }
                 GetParmeter();
             }
@@ -527,6 +533,14 @@ namespace TALVEBEX
                     }
 
                 }
+                if (serialNet1[0] == null)
+                {
+                    for (i = 0; i < 4; i++)
+                    {
+                        serialNet1[i] = "-1";
+                    }
+                    strError = strError + "\r\n【未读取到 串口1网络 参数】\r";
+                }
                 NumMac[0] = 10;
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+KEEPSERVE1:", 1, ref str, NumMac) == 1)
@@ -592,6 +606,14 @@ namespace TALVEBEX
                         }
                     }
                 }
+                if (serialNet2[0] == null)
+                {
+                    for (i = 0; i < 4; i++)
+                    {
+                        serialNet2[i] = "-1";
+                    }
+                    strError = strError + "\r\n【未读取到 串口2 网络 参数】\r";
+                }
                 NumMac[0] = 10;
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+KEEPSERVE2:", 1, ref str, NumMac) == 1)
@@ -600,7 +622,7 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    serialNet2[5] = "";
+                    serialNet2[5] = "-1";
                     strError = strError + "\r\n【未读取到 串口2 网络保活 参数】\r";
                 }
 

@@ -47,6 +47,7 @@ namespace TALVEBEX
 						SerialPortWrite("AT+DTUALL?", true);
 						if(!AtCmdIsOK("OK", 3000))
 						{
+							this.strError += "\r\n【AT+DTUALL 读取错误】\r\n";
 							return;
 						}
 					}
@@ -276,6 +277,7 @@ namespace TALVEBEX
 						SerialPortWrite("AT+MQTTALL?", true);
 						if(!AtCmdIsOK("OK", 3000))
 						{
+							this.strError += "\r\n【AT+MQTTALL 读取错误】\r\n";
 							return;
 						}
 					}
@@ -450,6 +452,7 @@ namespace TALVEBEX
 						SerialPortWrite("AT+POLLALL?", true);
 						if(!AtCmdIsOK("OK", 3000))
 						{
+							this.strError += "\r\n【AT+POLLALL 读取错误】\r\n";
 							return;
 						}
 					}
@@ -595,10 +598,6 @@ namespace TALVEBEX
 				
 				IAsyncResult ia_1 = this.WorkModeToolTip.BeginInvoke(new delegate_WorkMode_Linkage(AsynChronous_Socket_LinkageFunction),new object[]{Socket_1_Table});
 				WorkModeToolTip.EndInvoke(ia_1);
-				/*数据读取完毕后暴露combBoxCloud's SelectedIndexChange event*/
-				ChangeCloudSelectedIndexChangeEventEnabled(true);
-				/*数据读取完毕后暴露切换工作模式索引改变事件*/
-				ChangeWorkModeIndexChangeEnvetEnabled(true);
 			} 
 			catch (Exception exp) 
 			{
@@ -631,6 +630,10 @@ namespace TALVEBEX
 				this.checkBox2.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
 				this.checkBox3.CheckedChanged += new System.EventHandler(this.checkBox3_CheckedChanged);
 				this.checkBox4.CheckedChanged += new System.EventHandler(this.checkBox4_CheckedChanged);
+				/*数据读取完毕后暴露combBoxCloud's SelectedIndexChange event*/
+				ChangeCloudSelectedIndexChangeEventEnabled(true);
+				/*数据读取完毕后暴露切换工作模式索引改变事件*/
+				ChangeWorkModeIndexChangeEnvetEnabled(true);
 				LoadButtonEnabled(button1, true);
 			}
 		}

@@ -260,7 +260,7 @@ namespace TALVEBEX
                 {
                     string str = m.Groups[1].Value.ToString();
                     LoadComboBoxText(version, str);   //版本号
-                    r = new Regex("V(.*)_D20(\\\\d+)\\r\\n");
+                    r = new Regex("V(.*)_D20(\\d+)");
                     m = r.Match(str);
                     if (m.Groups.Count == 3)
                     {
@@ -713,7 +713,7 @@ namespace TALVEBEX
                     return;
                 }
                 SerialPortWrite("AT+CFUN=1,1", true);
-                if (!AtCmdIsOK("OK", 1500))
+                if (AtCmdIsOK("OK", 1500))
                 {
                     Printf("\r\n设备重启 成功\r\n", System.Drawing.Color.Lime);
                 }
@@ -758,7 +758,7 @@ namespace TALVEBEX
             {
                 if (!isSerialPortOpen)
                 {
-                    Printf("未打开串口\r\n");
+                    strError = "未打开串口\r\n";
                     return;
                 }
                 SerialPortWrite("AT&F", true);

@@ -1132,11 +1132,14 @@ namespace TALVEBEX
         {
             try
             {
-                if (myList.Count > 5)
+                lock (myList)
                 {
-                    myList.Clear();
+                    if (myList.Count > 5)
+                    {
+                        myList.Clear();
+                    }
+                    myList.Enqueue(fun);
                 }
-                myList.Enqueue(fun);
 
             }
             catch (System.Exception ex)
@@ -1157,7 +1160,8 @@ namespace TALVEBEX
                     if (false == isThreadAlive && myList.Count > 0)
                     {
                         isThreadAlive = true;
-                        Action myAction = myList.Dequeue();
+                        Action myAction;
+                        lock (myList) myAction = myList.Dequeue();
                         myAction();
                     }
                     else
