@@ -57,7 +57,9 @@ namespace TALVEBEX
             if (AtCmdIsOK("OK", 1500))
             {
                 start = strComRecv.IndexOf("TAS");
+                if (start < 0) return false;
                 end = strComRecv.IndexOf("\r", start);
+                if (end < 0) return false;
                 int y = strComRecv.IndexOf("D", start);
 
                 Version.Text = strComRecv.Substring(start, end - start);
