@@ -3,7 +3,7 @@ using System;
 namespace TALVEBEX
 {
     /// <summary>
-    /// LTE443 设置组中第一版缺少的设置函数（写法同 Class9.cs 的邻居），由 LTE443.Read.cs 读回
+    /// LTE443 其余的设置函数（写法同 LTE443.Setters.cs），由 LTE443.Read.cs 读回
     /// </summary>
     public partial class LTE443 : NormalFromClass
     {
