@@ -9,13 +9,13 @@ using Xunit;
 
 namespace TALVEBEX.Tests
 {
-    /// <summary>LTE443 read groups (L5) and write groups (L6) against the Modbus stand-in; frame builders and CRC</summary>
+    /// <summary>LTE443 read groups and write groups against the Modbus stand-in; frame builders and CRC</summary>
     public class LTE443DeviceTests
     {
         static Rig Open()
         {
             var rig = new Rig("LTE443");
-            rig.Get<System.Timers.Timer>("RefreshTimer").Stop();//时钟读取不与各组交错（L4 另测）；端口打开前停，免得已在进行的一次仍排入读取
+            rig.Get<System.Timers.Timer>("RefreshTimer").Stop();//时钟读取不与各组交错（时钟另测）；端口打开前停，免得已在进行的一次仍排入读取
             rig.OpenPort("comboBox_comport", "open_com");
             return rig;
         }

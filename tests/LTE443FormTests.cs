@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TALVEBEX.Tests
 {
-    /// <summary>LTE443: port panel (P1), search (L1), raw send (L2), relays (L3), clock (L4), conditions (L7), ten-group report (L8), help (L9)</summary>
+    /// <summary>LTE443: port panel, search, raw send, relays, clock, conditions, ten-group report, help</summary>
     public class LTE443FormTests
     {
         /// <summary>Opens the form and its port; the clock refresh is stopped unless asked for, so that it takes no click's turn</summary>

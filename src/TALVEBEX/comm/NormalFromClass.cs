@@ -146,7 +146,7 @@ namespace TALVEBEX
         }
 
         /// <summary>
-        /// 在工作线程上执行 action，界面线程处理消息直到它完成（仍是同步的）：首版代码在界面线程上
+        /// 在工作线程上执行 action，界面线程处理消息直到它完成（仍是同步的）：窗体代码在界面线程上
         /// BeginInvoke 后又 EndInvoke 的，Mono 下会永远等待。由工作线程引发时（读取参数时设置未显示的控件）先回到界面线程
         /// </summary>
         protected void OffUiThread(Action action)
