@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace TALVEBEX
 {
-    /// <summary>LTE395 缺少的部分：构造、串口面板、读取参数按钮</summary>
+    /// <summary>LTE395 构造、串口面板、读取参数按钮</summary>
     public partial class LTE395
     {
         bool isThreadAlive = false;

@@ -48,19 +48,14 @@ namespace TALVEBEX
         }
         bool AskVersion()
         {
-            string VersionStr = "";
-
-            VersionStr = "AT+CGMR\r\n";
             int start = 0, end = 0;
-            start = end = start;
-            SerialPortWrite(VersionStr, true);
+            SerialPortWrite("AT+CGMR\r\n", true);
             if (AtCmdIsOK("OK", 1500))
             {
                 start = strComRecv.IndexOf("TAS");
                 if (start < 0) return false;
                 end = strComRecv.IndexOf("\r", start);
                 if (end < 0) return false;
-                int y = strComRecv.IndexOf("D", start);
 
                 Version.Text = strComRecv.Substring(start, end - start);
                 return true;
