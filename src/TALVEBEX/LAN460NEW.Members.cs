@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace TALVEBEX
 {
-    /// <summary>LAN460NEW 中第一版代码用到而未写出的成员</summary>
+    /// <summary>LAN460NEW 的字段、构造、读取参数与串口面板按钮、进入 AT 模式</summary>
     public partial class LAN460NEW
     {
         private bool closing = false;               // 正在关闭串口

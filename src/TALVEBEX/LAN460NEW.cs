@@ -258,10 +258,10 @@ namespace TALVEBEX
                 m = r.Match(strComRecv);
                 if (m.Groups.Count == 2)
                 {
-                    string str = m.Groups[1].Value.ToString();
-                    LoadComboBoxText(version, str);   //版本号
+                    string versionText = m.Groups[1].Value.ToString();
+                    LoadComboBoxText(version, versionText);   //版本号
                     r = new Regex("V(.*)_D20(\\d+)");
-                    m = r.Match(str);
+                    m = r.Match(versionText);
                     if (m.Groups.Count == 3)
                     {
                         eVersion = System.Convert.ToInt32(m.Groups[2].Value.ToString());
@@ -395,7 +395,7 @@ namespace TALVEBEX
                 {
                     r = new Regex("\\+SENDID:(\\d)\r\n");
                     m = r.Match(strComRecv);
-                    LoadComboBoxSelectedIndex(netSplit, System.Convert.ToInt32(m.Groups[1].Value.ToString())); ;
+                    LoadComboBoxSelectedIndex(netSplit, System.Convert.ToInt32(m.Groups[1].Value.ToString()));
                 }
 
                 LoadComboBoxSelectedIndex(pollEn, pollEnable, 1);
