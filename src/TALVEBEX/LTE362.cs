@@ -493,13 +493,13 @@ namespace TALVEBEX
                     mc = reg.Match(recv);
                     if (mc.Groups.Count == 5)
                     {
-                        Int32 temp = Convert.ToInt32(mc.Groups[1].Value);
-                        LoadCheckBoxChecked(GPS0,MyConvert.IntToBool(temp & (1)));
-                        LoadCheckBoxChecked(GPS1, MyConvert.IntToBool(temp & (2)));
-                        LoadCheckBoxChecked(GPS2, MyConvert.IntToBool(temp & (4)));
-                        LoadCheckBoxChecked(GPS3, MyConvert.IntToBool(temp & (8)));
-                        LoadCheckBoxChecked(GPS4, MyConvert.IntToBool(temp & (16)));
-                        LoadCheckBoxChecked(GPS5, MyConvert.IntToBool(temp & (32)));
+                        Int32 sentenceMask = Convert.ToInt32(mc.Groups[1].Value);
+                        LoadCheckBoxChecked(GPS0,MyConvert.IntToBool(sentenceMask & (1)));
+                        LoadCheckBoxChecked(GPS1, MyConvert.IntToBool(sentenceMask & (2)));
+                        LoadCheckBoxChecked(GPS2, MyConvert.IntToBool(sentenceMask & (4)));
+                        LoadCheckBoxChecked(GPS3, MyConvert.IntToBool(sentenceMask & (8)));
+                        LoadCheckBoxChecked(GPS4, MyConvert.IntToBool(sentenceMask & (16)));
+                        LoadCheckBoxChecked(GPS5, MyConvert.IntToBool(sentenceMask & (32)));
 
                         LoadComboBoxText(GPS7, mc.Groups[2].Value);
                         LoadComboBoxText(GPS6, mc.Groups[3].Value);
