@@ -67,10 +67,10 @@ namespace TALVEBEX
                 FAE.Enabled = false;
                 button1.Location = new Point(610, 4);
                 this.Text = "Tool V" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(0, 5);
-                this.Icon =this.Icon = Resources.UnMark1;            }
+                this.Icon = Resources.UnMark1;            }
             else
             {
-                this.Icon = this.Icon =Resources.jalnonex;
+                this.Icon = Resources.jalnonex;
                 this.Text = "DTU-WIFI-260 V" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(0, 5);
             }
             LoadPanelVisiable(panel_comport, false);
@@ -433,7 +433,7 @@ namespace TALVEBEX
         {
             try
             {
-                IAsyncResult IAR = panel_comport.BeginInvoke(new SpecialDelegate(OpenPortHandle));
+                panel_comport.BeginInvoke(new SpecialDelegate(OpenPortHandle));
             }
             catch (Exception msg)
             {
@@ -498,8 +498,8 @@ namespace TALVEBEX
                 }
                 else
                 {
-                    Encoding Unicode = Encoding.GetEncoding("GB2312");
-                    byte[] bytedata = Encoding.Convert(Encoding.UTF8, Unicode, Encoding.UTF8.GetBytes(textBox_comsend.Text));
+                    Encoding gb2312 = Encoding.GetEncoding("GB2312");
+                    byte[] bytedata = Encoding.Convert(Encoding.UTF8, gb2312, Encoding.UTF8.GetBytes(textBox_comsend.Text));
                     serialPort1.Write(bytedata, 0, bytedata.Length);
                     if (DataSource.Checked)
                     {
@@ -516,8 +516,7 @@ namespace TALVEBEX
                         }
                         else
                         {
-                            string strtemp = Unicode.GetString(bytedata);
-                            Printf(strtemp);
+                            Printf(gb2312.GetString(bytedata));
                         }
                     }
                     else
@@ -533,8 +532,7 @@ namespace TALVEBEX
                         }
                         else
                         {
-                            string strtemp = Unicode.GetString(bytedata);
-                            Printf(strtemp);
+                            Printf(gb2312.GetString(bytedata));
                         }
                     }
                 }
