@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TALVEBEX
 {
-    /// <summary>LAN472Form 缺少的成员：字段、构造、串口开关、参数载入</summary>
+    /// <summary>LAN472Form 的字段、构造、串口开关、参数载入</summary>
     public partial class LAN472Form
     {
         /// <summary>公共网络控件：本地网络（DHCP, LocalIp, Gateway, SubMask, DNS, MAC）与超时/版本（DscTime, AckTime, PortTime, SoftVersion）</summary>

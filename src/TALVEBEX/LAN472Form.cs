@@ -112,8 +112,8 @@ namespace TALVEBEX
                     return;
                 }
                 isThreadAlive = true;
-                Thread threadGetParam = new Thread(SetAllParmeter);
-                threadGetParam.Start();
+                Thread threadSetParam = new Thread(SetAllParmeter);
+                threadSetParam.Start();
             }
             catch (Exception ex)
             {
@@ -399,28 +399,28 @@ namespace TALVEBEX
                 }
                 MAC.BeginInvoke(new delegateStringArry(LoadComonNetControls), new object[] { netPar });
 
-                string[] CommonNetAliveControls = new string[10];
+                string[] netAlivePar = new string[10];
 
                 NumMac[0] = 10;
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+DSCTIME:", 1, ref str, NumMac) == 1)
                 {
-                    CommonNetAliveControls[0] = str[0];
+                    netAlivePar[0] = str[0];
                 }
                 else
                 {
-                    CommonNetAliveControls[0] = "-1";
+                    netAlivePar[0] = "-1";
                     strError = strError + "\r\n【未读取到 连接超时重启 参数】\r";
                 }
                 NumMac[0] = 10;
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+ACKTIME:", 1, ref str, NumMac) == 1)
                 {
-                    CommonNetAliveControls[1] = str[0];
+                    netAlivePar[1] = str[0];
                 }
                 else
                 {
-                    CommonNetAliveControls[1] = "-1";
+                    netAlivePar[1] = "-1";
                     strError = strError + "\r\n【未读取到 上行无数据超时重启 参数】\r";
                 }
 
@@ -428,11 +428,11 @@ namespace TALVEBEX
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+PORTTIME:", 1, ref str, NumMac) == 1)
                 {
-                    CommonNetAliveControls[2] = str[0];
+                    netAlivePar[2] = str[0];
                 }
                 else
                 {
-                    CommonNetAliveControls[2] = "-1";
+                    netAlivePar[2] = "-1";
                     strError = strError + "\r\n【未读取到 下行无数据超时重启 参数】\r";
                 }
 
@@ -440,14 +440,14 @@ namespace TALVEBEX
                 Array.Clear(str, 0, 10);
                 if (ScanfClass.sscanf(strComRecv, "+CGMR:", 1, ref str, NumMac) == 1)
                 {
-                    CommonNetAliveControls[3] = str[0];
+                    netAlivePar[3] = str[0];
                 }
                 else
                 {
-                    CommonNetAliveControls[3] = "-1";
+                    netAlivePar[3] = "-1";
                     strError = strError + "\r\n【未读取到 固件 参数】\r";
                 }
-                SoftVersion.BeginInvoke(new delegateStringArry(LoadCommonNetAliveControls), new object[] { CommonNetAliveControls });
+                SoftVersion.BeginInvoke(new delegateStringArry(LoadCommonNetAliveControls), new object[] { netAlivePar });
 
                 //串口1串口参数
                 string[] serialPar1 = new string[10];
@@ -722,7 +722,7 @@ namespace TALVEBEX
                 HeartInformation2.BeginInvoke(new delegateIntStringArry(LoadSerialHeartParmeterControls), new object[] { 2, serialHeart2 });
                 //串口1自定义轮询字符串参数
                 string[] serialPollStr1 = new string[10];
-                bool[] serialPoolIsEnd1 = new bool[10];
+                bool[] serialPollStrEn1 = new bool[10];
                 string text = "";
                 for (i = 1; i <= 10; i++)
                 {
@@ -733,18 +733,18 @@ namespace TALVEBEX
                     if (ScanfClass.sscanf(strComRecv, text, 2, ref str, NumMac) == 2)
                     {
                         serialPollStr1[i - 1] = str[1];
-                        serialPoolIsEnd1[i - 1] = MyConvert.StringToBool(str[0]);
+                        serialPollStrEn1[i - 1] = MyConvert.StringToBool(str[0]);
                     }
                     else
                     {
                         serialPollStr1[i - 1] = "-1";
-                        serialPoolIsEnd1[i - 1] = false;
+                        serialPollStrEn1[i - 1] = false;
                     }
                 }
-                S1PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 1, serialPoolIsEnd1, serialPollStr1 });
+                S1PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 1, serialPollStrEn1, serialPollStr1 });
                 //串口2自定义轮训字符串参数
                 string[] serialPollStr2 = new string[10];
-                bool[] serialPoolIsEnd2 = new bool[10];
+                bool[] serialPollStrEn2 = new bool[10];
                 string text2 = "";
                 for (i = 1; i <= 10; i++)
                 {
@@ -755,15 +755,15 @@ namespace TALVEBEX
                     if (ScanfClass.sscanf(strComRecv, text2, 2, ref str, NumMac) == 2)
                     {
                         serialPollStr2[i - 1] = str[1];
-                        serialPoolIsEnd2[i - 1] = MyConvert.StringToBool(str[0]);
+                        serialPollStrEn2[i - 1] = MyConvert.StringToBool(str[0]);
                     }
                     else
                     {
                         serialPollStr2[i - 1] = "-1";
-                        serialPoolIsEnd2[i - 1] = false;
+                        serialPollStrEn2[i - 1] = false;
                     }
                 }
-                S2PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 2, serialPoolIsEnd2, serialPollStr2 });
+                S2PollStr1.BeginInvoke(new delegateIntBoolArryStringArry(LoadPollStrParmeter), new object[] { 2, serialPollStrEn2, serialPollStr2 });
                 //轮询参数
                 string[] PollEnabled = new string[10];
                 Array.Clear(str, 0, 10);
