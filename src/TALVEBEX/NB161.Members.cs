@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace TALVEBEX
 {
-	/// <summary>NB161：首版代码用到而未写出的成员</summary>
+	/// <summary>NB161：窗体状态字段、构造函数与控件联动</summary>
 	public partial class NB161
 	{
 		public delegate void delegate_WorkMode_Linkage(Control[] table);

@@ -1,6 +1,6 @@
 using System;
 using MyConvertSpace;
-using System.Threading;      /*新加入导入这两个命名空间*/
+using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
@@ -58,7 +58,7 @@ namespace TALVEBEX
 				/*切换工作模式串码表ComboBoxIndexChange*/
 				ChangeWorkModeIndexChangeEnvetEnabled(false);
 				Regex regexCom = new Regex("\\+UARTCFG:(\\d+),(\\d),(\\d),(\\d)");
-				Match mCom = (Match)regexCom.Match(strComRecv.Replace(" ", ""));
+				Match mCom = regexCom.Match(strComRecv.Replace(" ", ""));
 				if(mCom.Groups.Count ==5)
 				{
 					LoadComboBoxText(comboBox_baud,mCom.Groups[1].Value);
@@ -71,7 +71,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 串口信息 读取错误】";
 				}
 				Regex regexwordmode = new Regex("\\+DTUMODE:(\\d)");
-				Match mworkmode = (Match)regexwordmode.Match(strComRecv.Replace(" ", ""));
+				Match mworkmode = regexwordmode.Match(strComRecv.Replace(" ", ""));
 				if(mworkmode.Groups.Count ==2)
 				{
 					returnIndexWorkModle = Convert.ToInt32(mworkmode.Groups[1].Value);
@@ -81,7 +81,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 工作模式 读取错误】";
 				}
 				Regex regexCloudData = new Regex("\\+DTUCLOUD:(\\d),\\\"(.*)\\\",\\\"(.*)\\\"");
-				Match mCloudData = (Match)regexCloudData.Match(strComRecv.Replace(" ", ""));
+				Match mCloudData = regexCloudData.Match(strComRecv.Replace(" ", ""));
 				if(mCloudData.Groups.Count ==4)
 				{
 					LoadComboBoxSelectedIndex(Dtucloud1,Convert.ToInt32(mCloudData.Groups[1].Value),2);
@@ -93,7 +93,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 云参数 读取错误】";
 				}
 				Regex regexTearget = new Regex("\\+DSCADDR:(\\d),\\\"(.*)\\\",\\\"(.*)\\\",(\\d+)");
-				Match mTearget = (Match)regexTearget.Match(strComRecv.Replace(" ", ""));
+				Match mTearget = regexTearget.Match(strComRecv.Replace(" ", ""));
 				if(mTearget.Groups.Count ==5)
 				{
 					LoadComboBoxSelectedIndex(dtulinkmode1,mTearget.Groups[2].Value=="UDP"?1:0,1);
@@ -105,7 +105,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 目标服务器参数 读取错误】";
 				}
 				Regex regexregist = new Regex("\\+DTUID:(\\d),(\\d),(\\d),\\\"(.*)\\\"");
-				Match mregist = (Match)regexregist.Match(strComRecv.Replace(" ", ""));
+				Match mregist = regexregist.Match(strComRecv.Replace(" ", ""));
 				if(mregist.Groups.Count ==5)
 				{
 					LoadComboBoxSelectedIndex(registmode1,Convert.ToInt32(mregist.Groups[1].Value),3);
@@ -118,7 +118,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 注册包 读取错误】";
 				}
 				Regex regexHeart = new Regex("\\+KEEPALIVE:(\\d+),(\\d),\\\"(.*)\\\"");
-				Match mHeart = (Match)regexHeart.Match(strComRecv.Replace(" ", ""));
+				Match mHeart = regexHeart.Match(strComRecv.Replace(" ", ""));
 				if(mHeart.Groups.Count ==4)
 				{
 					LoadTextBoxText(hearttime1,mHeart.Groups[1].Value);
@@ -131,7 +131,7 @@ namespace TALVEBEX
 				}
 
 				Regex regexDscti = new Regex("\\+DSCTIME:(\\d+)");
-				Match mDscti = (Match)regexDscti.Match(strComRecv.Replace(" ", ""));
+				Match mDscti = regexDscti.Match(strComRecv.Replace(" ", ""));
 				if(mDscti.Groups.Count == 2)
 				{
 					LoadTextBoxText(textBox_Dsctime,mDscti.Groups[1].Value);
@@ -142,7 +142,7 @@ namespace TALVEBEX
 				}
 
 				Regex rexackTime = new Regex("\\+ACKTIME:(\\d+)");
-				Match macktime = (Match)rexackTime.Match(strComRecv.Replace(" ", ""));
+				Match macktime = rexackTime.Match(strComRecv.Replace(" ", ""));
 				if(macktime.Groups.Count ==2)
 				{
 					LoadTextBoxText(AckTime,macktime.Groups[1].Value);
@@ -153,7 +153,7 @@ namespace TALVEBEX
 				}
 
 				Regex rexporttime = new Regex("\\+PORTTIME:(\\d+)");
-				Match mporttime = (Match)rexporttime.Match(strComRecv.Replace(" ", ""));
+				Match mporttime = rexporttime.Match(strComRecv.Replace(" ", ""));
 				if(mporttime.Groups.Count==2)
 				{
 					LoadTextBoxText(PortTime,mporttime.Groups[1].Value);
@@ -164,7 +164,7 @@ namespace TALVEBEX
 				}
 
 				Regex rexresttime = new Regex("\\+RESTTIME:(\\d+)");
-				Match mresttime = (Match)rexresttime.Match(strComRecv.Replace(" ", ""));
+				Match mresttime = rexresttime.Match(strComRecv.Replace(" ", ""));
 				if(mresttime.Groups.Count==2)
 				{
 					LoadComboBoxText(RestarTime,mresttime.Groups[1].Value);
@@ -175,7 +175,7 @@ namespace TALVEBEX
 				}
 
 				Regex rexrelinke = new Regex("\\+RELINKTIME:(\\d+)");
-				Match mrelinke = (Match)rexrelinke.Match(strComRecv.Replace(" ", ""));
+				Match mrelinke = rexrelinke.Match(strComRecv.Replace(" ", ""));
 				if(mrelinke.Groups.Count==2)
 				{
 					LoadTextBoxText(RelinkTime,mrelinke.Groups[1].Value);
@@ -186,7 +186,7 @@ namespace TALVEBEX
 				}
 
 				Regex rexagreement = new Regex("\\+AGREEMENTTIME:(\\d+)");
-				Match magreement = (Match)rexagreement.Match(strComRecv.Replace(" ", ""));
+				Match magreement = rexagreement.Match(strComRecv.Replace(" ", ""));
 				if(magreement.Groups.Count==2)
 				{
 					LoadTextBoxText(AgreementHeart,magreement.Groups[1].Value);
@@ -197,7 +197,7 @@ namespace TALVEBEX
 				}
 
 				Regex rlexatoselec = new Regex("\\+AUTOATO:(\\d+)");
-				Match matoselec = (Match)rlexatoselec.Match(strComRecv.Replace(" ", ""));
+				Match matoselec = rlexatoselec.Match(strComRecv.Replace(" ", ""));
 				if(matoselec.Groups.Count==2)
 				{
 					LoadComboBoxText(AUTOATO,matoselec.Groups[1].Value);
@@ -208,7 +208,7 @@ namespace TALVEBEX
 				}
 
 				Regex rextcpmodbus = new Regex("\\+TCPMODBUS:(\\d+)");
-				Match mtcpmodbus = (Match)rextcpmodbus.Match(strComRecv.Replace(" ", ""));
+				Match mtcpmodbus = rextcpmodbus.Match(strComRecv.Replace(" ", ""));
 				if(mtcpmodbus.Groups.Count==2)
 				{
 					LoadCheckBoxChecked(TCPModbus1,mtcpmodbus.Groups[1].Value.StringToBool());
@@ -219,7 +219,7 @@ namespace TALVEBEX
 				}
 
 				Regex restatus = new Regex("\\+AUTOSTATUS:(\\d),(\\d)");
-				Match mstatus = (Match)restatus.Match(strComRecv.Replace(" ", ""));
+				Match mstatus = restatus.Match(strComRecv.Replace(" ", ""));
 				if(mstatus.Groups.Count ==3)
 				{
 					LoadComboBoxSelectedIndex(ConnectReport,Convert.ToInt32(mstatus.Groups[1].Value),1);
@@ -231,7 +231,7 @@ namespace TALVEBEX
 				}
 				
 				Regex rehttpurl = new Regex("\\+HTTPURL:(\\d),\\\"(.*)\\\"");
-				Match mhttpurl = (Match)rehttpurl.Match(strComRecv.Replace(" ", ""));
+				Match mhttpurl = rehttpurl.Match(strComRecv.Replace(" ", ""));
 				if(mhttpurl.Groups.Count==3)
 				{
 					LoadTextBoxText(HTTPURL1,mhttpurl.Groups[2].Value);
@@ -242,7 +242,7 @@ namespace TALVEBEX
 				}
 
 				Regex rehttpmode = new Regex("\\+HTTPEN:(\\d),(\\d)");
-				Match mhttpmode = (Match)rehttpmode.Match(strComRecv.Replace(" ", ""));
+				Match mhttpmode = rehttpmode.Match(strComRecv.Replace(" ", ""));
 				if(mhttpmode.Groups.Count==3)
 				{
 					LoadComboBoxSelectedIndex(HTTPMode1,Convert.ToInt32(mhttpmode.Groups[2].Value),1);
@@ -254,7 +254,7 @@ namespace TALVEBEX
 
 				
 				Regex revers = new Regex("\\+Revision:(.*)\\r\\n");
-				Match mver = (Match)revers.Match(strComRecv);
+				Match mver = revers.Match(strComRecv);
 				if(mver.Groups.Count ==2)
 				{
 					LoadComboBoxText(Version,mver.Groups[1].Value);
@@ -285,7 +285,7 @@ namespace TALVEBEX
 				string strRecv = strComRecv.Replace(" ", "");
 
 				Regex remqttip = new Regex("\\+IPPORT:\\\"(.*)\\\",(\\d+)");
-				Match mmqttip = (Match)remqttip.Match(strRecv);
+				Match mmqttip = remqttip.Match(strRecv);
 				if(mmqttip.Groups.Count ==3)
 				{
 					LoadTextBoxText(MqttIP1,mmqttip.Groups[1].Value);
@@ -296,7 +296,7 @@ namespace TALVEBEX
 					this.strError += "\r\n【 MQTT服务器参数 读取错误】";
 				}
 				Regex reAUTOSUB1 =new Regex("\\+AUTOSUB:(\\d),\\\"(.*)\\\",(\\d),1");
-				Match auotSUB1 =(Match)reAUTOSUB1.Match(strRecv);
+				Match auotSUB1 =reAUTOSUB1.Match(strRecv);
 				if(auotSUB1.Groups.Count ==4)
 				{
 					LoadCheckBoxChecked(checkBox1,auotSUB1.Groups[1].Value.StringToBool());
@@ -311,7 +311,7 @@ namespace TALVEBEX
 				}
 
 				Regex reAUTOSUB2 =new Regex("\\+AUTOSUB:(\\d),\\\"(.*)\\\",(\\d),2");
-				Match auotSUB2 =(Match)reAUTOSUB2.Match(strRecv);
+				Match auotSUB2 =reAUTOSUB2.Match(strRecv);
 				if(auotSUB2.Groups.Count ==4)
 				{
 					LoadCheckBoxChecked(checkBox2,auotSUB2.Groups[1].Value.StringToBool());
@@ -326,7 +326,7 @@ namespace TALVEBEX
 				}
 
 				Regex reAUTOSUB3 =new Regex("\\+AUTOSUB:(\\d),\\\"(.*)\\\",(\\d),3");
-				Match auotSUB3 =(Match)reAUTOSUB3.Match(strRecv);
+				Match auotSUB3 =reAUTOSUB3.Match(strRecv);
 				if(auotSUB3.Groups.Count ==4)
 				{
 					LoadCheckBoxChecked(checkBox3,auotSUB3.Groups[1].Value.StringToBool());
@@ -341,7 +341,7 @@ namespace TALVEBEX
 				}
 
 				Regex reAUTOSUB4 =new Regex("\\+AUTOSUB:(\\d),\\\"(.*)\\\",(\\d),4");
-				Match auotSUB4 =(Match)reAUTOSUB4.Match(strRecv);
+				Match auotSUB4 =reAUTOSUB4.Match(strRecv);
 				if(auotSUB4.Groups.Count ==4)
 				{
 					LoadCheckBoxChecked(checkBox4,auotSUB4.Groups[1].Value.StringToBool());
@@ -356,7 +356,7 @@ namespace TALVEBEX
 				}
 
 				Regex reAUTOPUB =new Regex("\\+AUTOPUB:(\\d),\\\"(.*)\\\",(\\d)");
-				Match autoPUB =(Match)reAUTOPUB.Match(strRecv);
+				Match autoPUB =reAUTOPUB.Match(strRecv);
 				if(autoPUB.Groups.Count ==4)
 				{
 					LoadCheckBoxChecked(Keepdialog1,autoPUB.Groups[1].Value.StringToBool());
@@ -370,7 +370,7 @@ namespace TALVEBEX
 
 
 				Regex reClientID =new Regex("\\+CLIENTID:\\\"(.*)\\\"");
-				Match clientID =(Match)reClientID.Match(strRecv);
+				Match clientID =reClientID.Match(strRecv);
 				if(clientID.Groups.Count ==2)
 				{
 					LoadTextBoxText(ClientID1,clientID.Groups[1].Value);
@@ -381,7 +381,7 @@ namespace TALVEBEX
 				}
 
 				Regex reUSERPWD =new Regex("\\+USERPWD:\\\"(.*)\\\",\\\"(.*)\\\"");
-				Match USERPWD =(Match)reUSERPWD.Match(strRecv);
+				Match USERPWD =reUSERPWD.Match(strRecv);
 				if(USERPWD.Groups.Count ==3)
 				{
 					LoadTextBoxText(mqttuserid1,USERPWD.Groups[1].Value);
@@ -393,7 +393,7 @@ namespace TALVEBEX
 				}
 
 				Regex reWILL =new Regex("\\+WILL:\\\"(.*)\\\",\\\"(.*)\\\",(\\d),(\\d)");
-				Match WILL =(Match)reWILL.Match(strRecv);
+				Match WILL =reWILL.Match(strRecv);
 				if(WILL.Groups.Count ==5)
 				{
 					LoadTextBoxText(willtopic1,WILL.Groups[1].Value);
@@ -407,7 +407,7 @@ namespace TALVEBEX
 				}
 
 				Regex reHearttime =new Regex("\\+MQTTKEEP:(\\d+)");
-				Match Hearttime =(Match)reHearttime.Match(strRecv);
+				Match Hearttime =reHearttime.Match(strRecv);
 				if(Hearttime.Groups.Count == 2)
 				{
 					LoadTextBoxText(Mqttheart1,Hearttime.Groups[1].Value);
@@ -418,7 +418,7 @@ namespace TALVEBEX
 				}
 
 				Regex reBlockInfo =new Regex("\\+BLOCKINFO:(\\d+)");
-				Match BlockInfo =(Match)reBlockInfo.Match(strRecv);
+				Match BlockInfo =reBlockInfo.Match(strRecv);
 				if(BlockInfo.Groups.Count ==2)
 				{
 					LoadComboBoxSelectedIndex(BlockInfoChoose,Convert.ToInt32(BlockInfo.Groups[1].Value));
@@ -429,7 +429,7 @@ namespace TALVEBEX
 				}
 				
 				Regex reClean =new Regex("\\+CLEANSSION:(\\d+)");
-				Match ClearDialog =(Match)reClean.Match(strRecv);
+				Match ClearDialog =reClean.Match(strRecv);
 				if(ClearDialog.Groups.Count ==2)
 				{
 					LoadCheckBoxChecked(cleardialog1,ClearDialog.Groups[1].Value.StringToBool());
@@ -460,7 +460,7 @@ namespace TALVEBEX
 				strRecv = strComRecv.Replace(" ", "");
 
 				Regex reAUTOPOLL =new Regex("\\+POLL:(\\d),(\\d+)");
-				Match AUTOPOLL =(Match)reAUTOPOLL.Match(strRecv);
+				Match AUTOPOLL =reAUTOPOLL.Match(strRecv);
 				if(AUTOPOLL.Groups.Count ==3)
 				{
 					LoadComboBoxSelectedIndex(comboBox1,Convert.ToInt32(AUTOPOLL.Groups[1].Value),1);
@@ -472,7 +472,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr1 =new Regex("\\+POLLSTR:1,(\\d),\\\"(.*)\\\"");
-				Match str_1 =(Match)reStr1.Match(strRecv);
+				Match str_1 =reStr1.Match(strRecv);
 				if(str_1.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn1,str_1.Groups[1].Value.StringToBool());
@@ -484,7 +484,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr2 =new Regex("\\+POLLSTR:2,(\\d),\\\"(.*)\\\"");
-				Match str_2 =(Match)reStr2.Match(strRecv);
+				Match str_2 =reStr2.Match(strRecv);
 				if(str_2.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn2,str_2.Groups[1].Value.StringToBool());
@@ -496,7 +496,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr3 =new Regex("\\+POLLSTR:3,(\\d),\\\"(.*)\\\"");
-				Match str_3 =(Match)reStr3.Match(strRecv);
+				Match str_3 =reStr3.Match(strRecv);
 				if(str_3.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn3,str_3.Groups[1].Value.StringToBool());
@@ -508,7 +508,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr4 =new Regex("\\+POLLSTR:4,(\\d),\\\"(.*)\\\"");
-				Match str_4 =(Match)reStr4.Match(strRecv);
+				Match str_4 =reStr4.Match(strRecv);
 				if(str_4.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn4,str_4.Groups[1].Value.StringToBool());
@@ -520,7 +520,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr5 =new Regex("\\+POLLSTR:5,(\\d),\\\"(.*)\\\"");
-				Match str_5 =(Match)reStr5.Match(strRecv);
+				Match str_5 =reStr5.Match(strRecv);
 				if(str_5.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn5,str_5.Groups[1].Value.StringToBool());
@@ -532,7 +532,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr6 =new Regex("\\+POLLSTR:6,(\\d),\\\"(.*)\\\"");
-				Match str_6 =(Match)reStr6.Match(strRecv);
+				Match str_6 =reStr6.Match(strRecv);
 				if(str_6.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn6,str_6.Groups[1].Value.StringToBool());
@@ -544,7 +544,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr7 =new Regex("\\+POLLSTR:7,(\\d),\\\"(.*)\\\"");
-				Match str_7 =(Match)reStr7.Match(strRecv);
+				Match str_7 =reStr7.Match(strRecv);
 				if(str_7.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn7,str_7.Groups[1].Value.StringToBool());
@@ -556,7 +556,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr8 =new Regex("\\+POLLSTR:8,(\\d),\\\"(.*)\\\"");
-				Match str_8 =(Match)reStr8.Match(strRecv);
+				Match str_8 =reStr8.Match(strRecv);
 				if(str_8.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn8,str_8.Groups[1].Value.StringToBool());
@@ -568,7 +568,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr9 =new Regex("\\+POLLSTR:9,(\\d),\\\"(.*)\\\"");
-				Match str_9 =(Match)reStr9.Match(strRecv);
+				Match str_9 =reStr9.Match(strRecv);
 				if(str_9.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn9,str_9.Groups[1].Value.StringToBool());
@@ -580,7 +580,7 @@ namespace TALVEBEX
 				}
 
 				Regex reStr10 =new Regex("\\+POLLSTR:10,(\\d),\\\"(.*)\\\"");
-				Match str_10 =(Match)reStr10.Match(strRecv);
+				Match str_10 =reStr10.Match(strRecv);
 				if(str_10.Groups.Count ==3)
 				{
 					LoadCheckBoxChecked(CrcEn10,str_10.Groups[1].Value.StringToBool());
