@@ -57,16 +57,16 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.dtu_apn_user.Text = this.dtu_apn_user.Text.Trim();
                 this.rtu_APNID_Text = this.dtu_apn_user.Text;
-                int TermAddr = 0x10;
-                char[] input_Str_byte = rtu_APNID_Text.ToCharArray();
-                byte[] switch_byte = new byte[60];
+                int FunctionNumber = 0x10;
+                char[] textChars = rtu_APNID_Text.ToCharArray();
+                byte[] textBytes = new byte[60];
                 for (int i = 0; i < rtu_APNID_Text.Length; i++)
                 {
-                    switch_byte[i] = Convert.ToByte(input_Str_byte[i]);
+                    textBytes[i] = Convert.ToByte(textChars[i]);
                 }
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, APN_USER, switch_byte, rtu_APNID_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, APN_USER, textBytes, rtu_APNID_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置APN账户 失败");
                 }
@@ -89,16 +89,16 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.dtu_apn_pwd.Text = this.dtu_apn_pwd.Text.Trim();
                 this.rtu_APNPASSWORD_Text = this.dtu_apn_pwd.Text;
-                int TermAddr = 0x10;
-                char[] input_Str_byte = rtu_APNPASSWORD_Text.ToCharArray();
-                byte[] switch_byte = new byte[60];
+                int FunctionNumber = 0x10;
+                char[] textChars = rtu_APNPASSWORD_Text.ToCharArray();
+                byte[] textBytes = new byte[60];
                 for (int i = 0; i < rtu_APNPASSWORD_Text.Length; i++)
                 {
-                    switch_byte[i] = Convert.ToByte(input_Str_byte[i]);
+                    textBytes[i] = Convert.ToByte(textChars[i]);
                 }
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, APN_PASSWORD, switch_byte, rtu_APNPASSWORD_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, APN_PASSWORD, textBytes, rtu_APNPASSWORD_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置APN密码 失败");
                 }

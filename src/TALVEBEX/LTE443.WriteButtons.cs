@@ -238,15 +238,15 @@ namespace TALVEBEX
                         cmdlist[0] = 0x21;
                         cmdlist[1] = 0xb0;
                         cmdlist[2] = 0x00;
-                        cmdlist[3] = (byte)(4);
+                        cmdlist[3] = 4;
                     }
                     break;
                 case 8://不上报
                     {
                         cmdlist[0] = 0x00;
-                        cmdlist[1] = (byte)0;
+                        cmdlist[1] = 0;
                         cmdlist[2] = 0x00;
-                        cmdlist[3] = (byte)(0);
+                        cmdlist[3] = 0;
                     }
                     break;
                 default:
@@ -280,12 +280,12 @@ namespace TALVEBEX
         private int GetReportType(int Nunber)
         {
             if (Nunber >= 0x00 && Nunber <= 0x04) { return 0;  }//开关量输出
-            else if (Nunber >= 0x20 && Nunber <= 0x24) { return 1; }//开关量输入
-            else if (Nunber >= 0x80 && Nunber <= 0x84) { return 2; }//电压
-            else if (Nunber >= 0xC0 && Nunber <= 0xC4) { return 3; }//电流
-            else if (Nunber >= 0xA0 && Nunber <= 0xA4) { return 4; }//温度
-            else if (Nunber >= 0x40 && Nunber <= 0x44) { return 5; }//按键
-            else if (Nunber >= 0x60 && Nunber <= 0x64) { return 6; }//脉冲
+            else if (Nunber >= DIGITAL_INPUT && Nunber <= DIGITAL_INPUT + 4) { return 1; }//开关量输入
+            else if (Nunber >= VOLTAGE && Nunber <= VOLTAGE + 4) { return 2; }//电压
+            else if (Nunber >= CURRENT && Nunber <= CURRENT + 4) { return 3; }//电流
+            else if (Nunber >= TEMPERATURE && Nunber <= TEMPERATURE + 4) { return 4; }//温度
+            else if (Nunber >= KEY && Nunber <= KEY + 4) { return 5; }//按键
+            else if (Nunber >= PULSECOUNTER && Nunber <= PULSECOUNTER + 4) { return 6; }//脉冲
             else if (Nunber == 0xB0) { return 7; }//GPS信息
             else { return 8; }//不上报
         }
@@ -329,7 +329,7 @@ namespace TALVEBEX
                 case 0x62: return 2; //
                 case 0x63: return 3; //
 
-                case 0x21B0: return 0; //
+                case GPS_INFORMATION: return 0; //
             }
             return -1;
         }
@@ -467,7 +467,7 @@ namespace TALVEBEX
                     return;
                 }
                 isThreadAlive = true;
-                MainThread = new Thread(dtu_reg_Leave);
+                MainThread = new Thread(dtu_reg_set);
                 MainThread.Start();
             }
             catch (Exception error)
@@ -476,28 +476,28 @@ namespace TALVEBEX
                 isThreadAlive = false;
             }
         }
-        private void dtu_reg_Leave()
+        private void dtu_reg_set()
         {
             try
             {
                 if (checkBox1.Checked)
                 {
-                    string Text = dtu_reg.Text;
-                    if (Text.Length % 2 != 0)
+                    string regText = dtu_reg.Text;
+                    if (regText.Length % 2 != 0)
                     {
                         MessageBox.Show("注册包内容为HEX输入，不能为单数", "错误提示");
                         isThreadAlive = false;
                         return;
                     }
-                    rtu_reg_data_pre = Text;
-                    registerLen = Text.Length / 2;
+                    rtu_reg_data_pre = regText;
+                    registerLen = regText.Length / 2;
                     RegisterDataLenLabel.Text = "注册包长度为" + registerLen;
                 }
                 else
                 {
-                    string Text = dtu_reg.Text;
-                    rtu_reg_data_pre = Text;
-                    registerLen = Text.Length;
+                    string regText = dtu_reg.Text;
+                    rtu_reg_data_pre = regText;
+                    registerLen = regText.Length;
                     RegisterDataLenLabel.Text = "注册包长度为" + registerLen;
                 }
                 rtu_reg_dataLEN_set();
@@ -537,7 +537,7 @@ namespace TALVEBEX
                     return;
                 }
                 isThreadAlive = true;
-                MainThread = new Thread(dtu_dtu_HeartInformation_Leave);
+                MainThread = new Thread(dtu_HeartInformation_set);
                 MainThread.Start();
             }
             catch (Exception error)
@@ -546,7 +546,7 @@ namespace TALVEBEX
                 isThreadAlive = false;
             }
         }
-        private void dtu_dtu_HeartInformation_Leave()
+        private void dtu_HeartInformation_set()
         {
             try
             {
@@ -1430,12 +1430,6 @@ namespace TALVEBEX
 
         #endregion
         #endregion
-
-        #region 静态变量
-        //线程运行状态
-        //模块返回数据
-        #endregion
-
 
     }
 }
