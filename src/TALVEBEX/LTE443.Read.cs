@@ -193,8 +193,8 @@ namespace TALVEBEX
             LoadTextBoxText(box, RegisterValue32(0).ToString());
             return true;
         }
-        private bool get_LoRaTxPower() { return ReadNumber32To(LoRaTxFrequency, LORA_TX_FREQUENCY); }
-        private bool get_LoRaRxPower() { return ReadNumber32To(LoRaRxFrequency, LORA_RX_FREQUENCY); }
+        private bool get_LoRaTxFrequency() { return ReadNumber32To(LoRaTxFrequency, LORA_TX_FREQUENCY); }
+        private bool get_LoRaRxFrequency() { return ReadNumber32To(LoRaRxFrequency, LORA_RX_FREQUENCY); }
         private bool Get_LoRaEncryptEnable() { return ReadIndexTo(LoRaEncryptEnable, LORA_ENCRYPT_ENABLE); }
         private bool get_LoRaEncryptKey() { return ReadStringTo(LoRaEncryptKey, LORA_ENCRYPT_KEY, 8); }
         private bool get_LoRaAddress() { return ReadNumberTo(LoRaAddress, LORA_ADDRESS); }
@@ -246,9 +246,9 @@ namespace TALVEBEX
         private bool AskWIFI_NetPort() { return ReadNumberTo(WifiNetPortBox, WIFI_NET_PORT); }
         private bool AskWIFI_NetDHCPMode() { return ReadIndexTo(CboWifiDHCP, WIFI_DHCP_MODE); }
         private bool AskWIFI_NetDHCPIP() { return ReadIPTo(WifiIPBox, WIFI_DHCP_IP); }
-        private bool AskWIFI_NetDHCPG() { return ReadIPTo(WifiGatewayBox, WIFI_DHCP_GATEWAY); }
+        private bool AskWIFI_NetDHCPGateway() { return ReadIPTo(WifiGatewayBox, WIFI_DHCP_GATEWAY); }
         private bool AskWIFI_NetDHCPDNS() { return ReadIPTo(WifiDNSBox, WIFI_DHCP_DNS); }
-        private bool AskWIFI_NetDHCPS() { return ReadIPTo(WifiSubMaskBox, WIFI_DHCP_SUBMASK); }
+        private bool AskWIFI_NetDHCPSubMask() { return ReadIPTo(WifiSubMaskBox, WIFI_DHCP_SUBMASK); }
         #endregion
     }
 }

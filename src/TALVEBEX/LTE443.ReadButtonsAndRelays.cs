@@ -603,11 +603,11 @@ namespace TALVEBEX
                 {
                     Printf("\r\n读取 LoRa功率 错误");
                 }
-                if (!get_LoRaTxPower())
+                if (!get_LoRaTxFrequency())
                 {
                     Printf("\r\n读取 LoRa发送频率 错误");
                 }
-                if (!get_LoRaRxPower())
+                if (!get_LoRaRxFrequency())
                 {
                     Printf("\r\n读取 LoRa接收频率 错误");
                 }
@@ -804,7 +804,7 @@ namespace TALVEBEX
                     Printf("\r\n 设备 IP 读取失败");
                 }
 
-                if (!AskWIFI_NetDHCPG())
+                if (!AskWIFI_NetDHCPGateway())
                 {
                     Printf("\r\n 设备 IP 读取失败");
                 }
@@ -814,7 +814,7 @@ namespace TALVEBEX
                     Printf("\r\n 设备 DNS 读取失败");
                 }
 
-                if (!AskWIFI_NetDHCPS())
+                if (!AskWIFI_NetDHCPSubMask())
                 {
                     Printf("\r\n 设备 子网掩码 读取失败");
                 }
