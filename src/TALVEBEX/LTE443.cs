@@ -103,9 +103,7 @@ namespace TALVEBEX
                 button93.Location = new Point(644, 0);
                 this.Text = "TOOL V" + Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(0, 5);
                 this.Icon = Resources.UnMark1;
-                this.Icon = Resources.UnMark1;
             } else {
-                this.Icon = Resources.jalnonex;
                 this.Icon = Resources.jalnonex;
                 this.Text = "IO-TOOL V" + Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(0, 5);
             }
