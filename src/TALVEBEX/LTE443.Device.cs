@@ -16,7 +16,7 @@ namespace TALVEBEX
         //等待应答时的轮询间隔(ms)
         private int SerialPortWatiTime = 10;
 
-        #region 新增读写寄存器
+        #region 读写寄存器地址
         private const int RELINK_TIME = 0x4000;
         private const int RELINK_OUTTIME = 0x4001;
         private const int RECEIVE_OUTTIME = 0x4002;
@@ -280,10 +280,10 @@ namespace TALVEBEX
         /// <summary>功能码16写寄存器（数据已按寄存器排好），等待应答</summary>
         private void WriteRegisters(string name, int RegisterNumber, byte[] Pdata, int count)
         {
-            int TermAddr = 0x10;
-            byte[] sendtemp = SendTrainCyclostyle(dev_addr, Pdata, RegisterNumber, count, (byte)TermAddr);
+            int FunctionNumber = 0x10;
+            byte[] sendtemp = SendTrainCyclostyle(dev_addr, Pdata, RegisterNumber, count, (byte)FunctionNumber);
             SendDataToSerialPort(sendtemp);
-            if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+            if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
             {
                 Printf("\r\n 设置 " + name + " 错误：");
             }

@@ -19,9 +19,7 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
 
-                byte[] havingSendData = new byte[VOLTAGE]; //content
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 byte[] wendu1 = new byte[2];
 
                 if (comboBox39.SelectedIndex == 0)
@@ -58,7 +56,6 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
 
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 byte[] wendu1 = new byte[2];
 
                 if (comboBox40.SelectedIndex == 0)
@@ -94,9 +91,7 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
 
-                byte[] havingSendData = new byte[VOLTAGE];//content
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 byte[] wendu1 = new byte[40];
 
                 byte[] aaa = new byte[4];
@@ -129,9 +124,7 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
 
-                byte[] havingSendData = new byte[VOLTAGE]; //content
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 byte[] wendu1 = new byte[2];
 
                 int count = Convert.ToInt32(textBox109.Text);
@@ -165,7 +158,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox111.Text.Replace(" ", "");
 
                 byte[] data;
@@ -222,7 +214,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox112.Text.Replace(" ", "");
 
                 byte[] data;
@@ -278,7 +269,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox113.Text.Replace(" ", "");
 
                 byte[] data;
@@ -334,7 +324,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox114.Text.Replace(" ", "");
 
                 byte[] data;
@@ -390,7 +379,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox115.Text.Replace(" ", "");
 
                 byte[] data;
@@ -446,7 +434,6 @@ namespace TALVEBEX
 
                 ChangePollStrCmdFunction();
                 int FunctionNumber = 16;
-                byte FunNumberBute = (byte)FunctionNumber;
                 string str_textbox = textBox116.Text.Replace(" ", "");
 
                 byte[] data;

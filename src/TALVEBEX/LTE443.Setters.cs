@@ -97,9 +97,7 @@ namespace TALVEBEX
             {
                 int[] baud = new int[13] { 300, 600, 1200, 2400, 4800, 9600, 14400, 19200, 38400, 56000, 57600, 115200, 230400 };
                 if (NotOpenPort()) return;
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[4];
                 Pdata[0] = (byte)(baud[rs485_baud.SelectedIndex] / 0x10000);
                 Pdata[1] = (byte)(baud[rs485_baud.SelectedIndex] / 0x100);
@@ -127,9 +125,9 @@ namespace TALVEBEX
                 {
                     Pdata[3] |= 0x02;
                 }
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, UART_CFG, (byte)0x02, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, UART_CFG, 0x02, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置串口参数 错误：");
                     return;
@@ -151,8 +149,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
 
                 byte[] Pdata = new byte[2];
                 Pdata[0] = 0x00;
@@ -172,9 +169,9 @@ namespace TALVEBEX
                 }
 
 
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, MASTER_SLAVE, (byte)1, (byte)0x10);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, MASTER_SLAVE, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 485模式 错误：");
                     return;
@@ -195,16 +192,15 @@ namespace TALVEBEX
         {
             try
             {
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 if (NotOpenPort()) return;
                 this.rtu_output_status_pre = Convert.ToInt32(this.output_status.Text);
                 byte[] Pdata = new byte[2];
                 Pdata[0] = (byte)(rtu_output_status_pre / 0x100);
                 Pdata[1] = (byte)(rtu_output_status_pre);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, REBOOT_SETTING, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, REBOOT_SETTING, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 输出保持状态 错误：");
                     return;
@@ -225,16 +221,15 @@ namespace TALVEBEX
         {
             try
             {
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 if (NotOpenPort()) return;
                 this.rtu_dev_addr_pre = Convert.ToInt32(this.modbus_addr.Text);
                 byte[] Pdata = new byte[2];
                 Pdata[0] = (byte)(rtu_dev_addr_pre / 0x100);
                 Pdata[1] = (byte)(rtu_dev_addr_pre);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, MODBUS_ADDR, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, MODBUS_ADDR, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 MODBUS地址 错误：");
                     return;
@@ -258,8 +253,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] DataBuff = new byte[2];
                 if (this.comboBox50.SelectedIndex == 0)
                 {
@@ -271,9 +265,9 @@ namespace TALVEBEX
                     DataBuff[0] = 0x00;
                     DataBuff[1] = 0x01;
                 }
-                byte[] Pdata = CommandArrangeFunction(dev_addr, TermAddr, (ushort)0x2200, DataBuff, (byte)1);
+                byte[] Pdata = CommandArrangeFunction(dev_addr, FunctionNumber, 0x2200, DataBuff, 1);
                 SendDataToSerialPort(Pdata);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置TCPModbus使能 失败");
                 }
@@ -296,15 +290,14 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] DataBuff = new byte[2];
                 DataBuff[0] = 0x00;
                 DataBuff[1] = (byte)this.comboBox52.SelectedIndex;
 
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, TransMode, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, TransMode, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 透传模式 错误：");
                     return;
@@ -326,17 +319,15 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
-                byte[] sendbuf = new byte[15];
+                int FunctionNumber = 0x10;
                 byte[] switch_byte = new byte[60];
                 byte[] input_Str_byte = new byte[60];
                 input_Str_byte = System.Text.Encoding.Default.GetBytes(textBox_devname2.Text.Trim());
                 if (input_Str_byte.Length > 60) System.Array.Copy(input_Str_byte, switch_byte, 60);
                 else input_Str_byte.CopyTo(switch_byte, 0);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, switch_byte, (ushort)0x1200, (byte)30, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, switch_byte, 0x1200, 30, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 设备名称 错误：");
                     return;
@@ -360,8 +351,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] DataBuff = new byte[6];
                 byte[] temp = BitConverter.GetBytes(Convert.ToInt32(this.textBox123.Text.Trim()));
                 DataBuff[0] = temp[3];
@@ -371,9 +361,9 @@ namespace TALVEBEX
                 DataBuff[4] = 0x00;                
                 DataBuff[5] = (byte)this.comboBox51.SelectedIndex;
 
-                byte[] Pdata = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, (ushort)reomteDoControlDelay, (byte)3, HeadAddr);
+                byte[] Pdata = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, reomteDoControlDelay, 3, (byte)FunctionNumber);
                 SendDataToSerialPort(Pdata);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n  设置 远程控制DO延时 错误：");
                     return;
@@ -395,15 +385,13 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
-                byte[] sendbuf = new byte[15];
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[0] = 0x00;
                 Pdata[1] = (byte)this.comboBox_reg.SelectedIndex;
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, (ushort)DTU_ID_MODE, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, DTU_ID_MODE, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 注册包模式 错误：");
                     return;
@@ -425,14 +413,13 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[1] = (byte)registerLen;
                 Pdata[0] = (byte)(registerLen / 256);
-                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_ID_DATALENGTH, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, FunctionNumber, DTU_ID_DATALENGTH, Pdata, 1);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置注册包长度 错误：");
                     return;
@@ -454,9 +441,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] back_byte = new byte[60];
                 byte[] input_Str_byte = new byte[60];
                 input_Str_byte = System.Text.Encoding.Default.GetBytes(rtu_reg_data_pre);
@@ -468,9 +453,9 @@ namespace TALVEBEX
                 {
                     System.Array.Copy(input_Str_byte, 0, back_byte, 0, input_Str_byte.Length);
                 }
-                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_ID_DATA, back_byte, 30);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, FunctionNumber, DTU_ID_DATA, back_byte, 30);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置注册包内容 错误：");
                     return;
@@ -493,15 +478,13 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
                 int index = this.GetComboBoxSelectedIndex(comboBox53);
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] sendbuffer = new byte[2];
                 sendbuffer[0] = 0;
                 sendbuffer[1] = (byte)index;
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, sendbuffer, (ushort)UDP_en, (byte)1, (byte)HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, sendbuffer, UDP_en, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 SOCKET 工作模式 错误：");
                     return;
@@ -524,16 +507,14 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
                 this.dtu_ip.Text = this.dtu_ip.Text.Trim();
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] back_byte = new byte[60];
                 byte[] input_Str_byte = System.Text.Encoding.Default.GetBytes(this.dtu_ip.Text);
                 input_Str_byte.CopyTo(back_byte, 0);
 
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, (ushort)TCP_ADDRESS, (byte)30, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, TCP_ADDRESS, 30, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 目标服务器地址 错误：");
                     return;
@@ -557,15 +538,13 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.dtu_port.Text = this.dtu_port.Text.Trim();
                 this.rtu_port_pre = Convert.ToInt32(this.dtu_port.Text);
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[0] = (byte)(rtu_port_pre / 256);
                 Pdata[1] = (byte)(rtu_port_pre);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, (ushort)TCP_PORT, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, TCP_PORT, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 目标服务器地址 错误：");
                     return;
@@ -590,16 +569,14 @@ namespace TALVEBEX
                 this.HeartTime.Text = this.HeartTime.Text.Trim();
                 this.HeartTime_Text = this.HeartTime.Text;
 
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 int value = Convert.ToInt32(this.HeartTime_Text);
                 Pdata[1] = (byte)(value & 0xff);
                 Pdata[0] = (byte)(value >> 8);
-                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTTIME, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, FunctionNumber, DTU_HEARTTIME, Pdata, 1);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置心跳时间 错误：");
                     return;
@@ -621,14 +598,13 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[1] = (byte)HeartDataLen;
                 Pdata[0] = (byte)(HeartDataLen / 256);
-                byte[] sendtemp = CommandArrangeFunction(dev_addr, TermAddr, (ushort)DTU_HEARTDATALENGTH, Pdata, (byte)1);
+                byte[] sendtemp = CommandArrangeFunction(dev_addr, FunctionNumber, DTU_HEARTDATALENGTH, Pdata, 1);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置心跳包长度 错误：");
                     return;
@@ -650,8 +626,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] back_byte = new byte[60];
                 byte[] input_Str_byte = new byte[60];
                 input_Str_byte = System.Text.Encoding.Default.GetBytes(HeartData_Text);
@@ -663,9 +638,9 @@ namespace TALVEBEX
                 {
                     System.Array.Copy(input_Str_byte, 0, back_byte, 0, input_Str_byte.Length);
                 }
-                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)DTU_HEARTDATA, back_byte, 30);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, FunctionNumber, DTU_HEARTDATA, back_byte, 30);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置心跳包 错误：");
                     return;
@@ -687,14 +662,13 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[0] = 0x00;
                 Pdata[1] = (byte)comboBox_cloud.SelectedIndex;
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, (ushort)DTU_CLOUD_MODE, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, DTU_CLOUD_MODE, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 设置心跳包 错误：");
                     return;
@@ -718,15 +692,14 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.CloudID.Text = this.CloudID.Text.Trim();
 
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] back_byte = new byte[60];
                 byte[] input_Str_byte = System.Text.Encoding.Default.GetBytes(this.CloudID.Text);
                 input_Str_byte.CopyTo(back_byte, 0);
 
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, (ushort)DTU_CLOUD_ID, (byte)30, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, DTU_CLOUD_ID, 30, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 云账号 错误：");
                     return;
@@ -749,14 +722,13 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
                 this.CloudPassword.Text = this.CloudPassword.Text.Trim();
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] back_byte = new byte[60];
                 byte[] input_Str_byte = System.Text.Encoding.Default.GetBytes(this.CloudPassword.Text);
                 input_Str_byte.CopyTo(back_byte, 0);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, (ushort)DTU_CLOUD_PASSWORD, (byte)30, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, back_byte, DTU_CLOUD_PASSWORD, 30, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置 云密码 错误：");
                     return;
@@ -780,8 +752,7 @@ namespace TALVEBEX
             try
             {
                 if (NotOpenPort()) return;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] DataBuff = new byte[2];
                 if (this.comboBox41.SelectedIndex == 0)
                 {
@@ -793,9 +764,9 @@ namespace TALVEBEX
                     DataBuff[0] = 0x00;
                     DataBuff[1] = 0x01;
                 }
-                byte[] Pdata = CommandArrangeFunction(dev_addr, TermAddr, (ushort)MQTTSSL, DataBuff, (byte)1);
+                byte[] Pdata = CommandArrangeFunction(dev_addr, FunctionNumber, MQTTSSL, DataBuff, 1);
                 SendDataToSerialPort(Pdata);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置MQTTSSL状态 失败");
                 }
@@ -817,14 +788,13 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
                 int value = this.MQTTEnable.SelectedIndex;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] DataBuff = new byte[2];
                 DataBuff[0] = Convert.ToByte(value >> 8);
                 DataBuff[1] = Convert.ToByte(value & 0xff);
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, (ushort)MQTTADDRESSENABLE, (byte)1,(byte)HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, DataBuff, MQTTADDRESSENABLE, 1,(byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT使能 失败");
                 }
@@ -847,8 +817,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.Push.Text = this.Push.Text.Trim();
                 this.rtu_Push_Text = this.Push.Text;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 int I_Length = 0;
                 I_Length = 60;
                 char[] input_Str_byte = rtu_Push_Text.ToCharArray();
@@ -859,9 +828,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_Push_Text.Length] = 0;
                 switch_byte[rtu_Push_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)PUSHTOPIC, switch_byte, I_Length);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, FunctionNumber, PUSHTOPIC, switch_byte, I_Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT推送 失败");
                 }
@@ -884,8 +853,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.Subscribe.Text = this.Subscribe.Text.Trim();
                 this.rtu_Subscribe_Text = this.Subscribe.Text;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 int I_Length = 0;
                 I_Length = 60;
                 char[] input_Str_byte = rtu_Subscribe_Text.ToCharArray();
@@ -896,9 +864,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_Subscribe_Text.Length] = 0;
                 switch_byte[rtu_Subscribe_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, TermAddr, (ushort)SUBSCRIBETOPIC, switch_byte, I_Length);
+                byte[] sendtemp = CommandArrangeFunctionLastAddZero(dev_addr, FunctionNumber, SUBSCRIBETOPIC, switch_byte, I_Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT订阅 失败");
                 }
@@ -920,8 +888,7 @@ namespace TALVEBEX
             {
                 if (NotOpenPort()) return;
                 this.rtu_ClientID_Text = this.ClientIDText.Text;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 char[] input_Str_byte = rtu_ClientID_Text.ToCharArray();
                 byte[] switch_byte = new byte[60];
                 for (int i = 0; i < rtu_ClientID_Text.Length; i++)
@@ -930,9 +897,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_ClientID_Text.Length] = 0;
                 switch_byte[rtu_ClientID_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)CLIENTID, switch_byte, rtu_ClientID_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, CLIENTID, switch_byte, rtu_ClientID_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTTClientID 失败");
                 }
@@ -955,8 +922,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.MQTTPassword.Text = this.MQTTPassword.Text.Trim();
                 this.rtu_MQTTPassword_Text = this.MQTTPassword.Text;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 char[] input_Str_byte = rtu_MQTTPassword_Text.ToCharArray();
                 byte[] switch_byte = new byte[300];
                 for (int i = 0; i < rtu_MQTTPassword_Text.Length; i++)
@@ -965,9 +931,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MQTTPassword_Text.Length] = 0;
                 switch_byte[rtu_MQTTPassword_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTPASSWORD, switch_byte, rtu_MQTTPassword_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, MQTTPASSWORD, switch_byte, rtu_MQTTPassword_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime + 2000) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime + 2000) == false)
                 {
                     Printf("\r\n MQTT密码 失败");
                 }
@@ -990,8 +956,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.MQTTID.Text = this.MQTTID.Text.Trim();
                 this.rtu_MQTTID_Text = this.MQTTID.Text;
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 char[] input_Str_byte = rtu_MQTTID_Text.ToCharArray();
                 byte[] switch_byte = new byte[60];
                 for (int i = 0; i < rtu_MQTTID_Text.Length; i++)
@@ -1000,9 +965,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MQTTID_Text.Length] = 0;
                 switch_byte[rtu_MQTTID_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTUSERID, switch_byte, rtu_MQTTID_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, MQTTUSERID, switch_byte, rtu_MQTTID_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT账户 失败");
                 }
@@ -1025,15 +990,13 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.MQTTPort.Text = this.MQTTPort.Text.Trim();
                 this.rtu_MQTTPort_Text = this.MQTTPort.Text;
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 byte[] Pdata = new byte[2];
                 Pdata[0] = (byte)(Convert.ToInt32(rtu_MQTTPort_Text) / 256);
                 Pdata[1] = (byte)(Convert.ToInt32(rtu_MQTTPort_Text));
-                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, (ushort)MQTTPORT, (byte)1, HeadAddr);
+                byte[] sendtemp = LTE443.SendTrainCyclostyle(dev_addr, Pdata, MQTTPORT, 1, (byte)FunctionNumber);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT端口 失败");
                 }
@@ -1056,9 +1019,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.MqttAddress.Text = this.MqttAddress.Text.Trim();
                 this.rtu_MqttAddress_Text = this.MqttAddress.Text;
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 char[] input_Str_byte = rtu_MqttAddress_Text.ToCharArray();
                 byte[] switch_byte = new byte[60];
                 for (int i = 0; i < rtu_MqttAddress_Text.Length; i++)
@@ -1067,9 +1028,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_MqttAddress_Text.Length] = 0;
                 switch_byte[rtu_MqttAddress_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)MQTTADDRESS, switch_byte, rtu_MqttAddress_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, MQTTADDRESS, switch_byte, rtu_MqttAddress_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n MQTT地址 失败");
                 }
@@ -1092,9 +1053,7 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
                 this.dtu_apn_name.Text = this.dtu_apn_name.Text.Trim();
                 this.rtu_APNADDRESS_Text = this.dtu_apn_name.Text;
-                byte[] sendbuf = new byte[15];
-                int TermAddr = 0x10;
-                byte HeadAddr = (byte)TermAddr;
+                int FunctionNumber = 0x10;
                 char[] input_Str_byte = rtu_APNADDRESS_Text.ToCharArray();
                 byte[] switch_byte = new byte[60];
                 for (int i = 0; i < rtu_APNADDRESS_Text.Length; i++)
@@ -1103,9 +1062,9 @@ namespace TALVEBEX
                 }
                 switch_byte[rtu_APNADDRESS_Text.Length] = 0;
                 switch_byte[rtu_APNADDRESS_Text.Length + 1] = 0;
-                byte[] sendtemp = CommandArrangeFunction2(dev_addr, TermAddr, (ushort)APN_ADDRESS, switch_byte, rtu_APNADDRESS_Text.Length);
+                byte[] sendtemp = CommandArrangeFunction2(dev_addr, FunctionNumber, APN_ADDRESS, switch_byte, rtu_APNADDRESS_Text.Length);
                 SendDataToSerialPort(sendtemp);
-                if (WaitRespondData(dev_addr, TermAddr, WatiTime) == false)
+                if (WaitRespondData(dev_addr, FunctionNumber, WatiTime) == false)
                 {
                     Printf("\r\n 设置APN名字地址 失败");
                 }
