@@ -20,19 +20,19 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
 
                 int FunctionNumber = 16;
-                byte[] wendu1 = new byte[2];
+                byte[] DataBuff = new byte[2];
 
                 if (comboBox39.SelectedIndex == 0)
                 {
-                    wendu1[0] = 0x00;
-                    wendu1[1] = 0x00;
+                    DataBuff[0] = 0x00;
+                    DataBuff[1] = 0x00;
                 }
                 else
                 {
-                    wendu1[0] = 0x00;
-                    wendu1[1] = 0x01;
+                    DataBuff[0] = 0x00;
+                    DataBuff[1] = 0x01;
                 }
-                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, GPSENABLE, wendu1, 1);
+                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, GPSENABLE, DataBuff, 1);
                 SendDataToSerialPort(data);
                 if (!WaitRespondData(dev_addr, FunctionNumber, WatiTime))
                 {
@@ -56,19 +56,19 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
 
                 int FunctionNumber = 16;
-                byte[] wendu1 = new byte[2];
+                byte[] DataBuff = new byte[2];
 
                 if (comboBox40.SelectedIndex == 0)
                 {
-                    wendu1[0] = 0x00;
-                    wendu1[1] = 0x00;
+                    DataBuff[0] = 0x00;
+                    DataBuff[1] = 0x00;
                 }
                 else
                 {
-                    wendu1[0] = 0x00;
-                    wendu1[1] = 0x01;
+                    DataBuff[0] = 0x00;
+                    DataBuff[1] = 0x01;
                 }
-                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, 0x2200, wendu1, 1);
+                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, 0x2200, DataBuff, 1);
                 SendDataToSerialPort(data);
                 if (!WaitRespondData(dev_addr, FunctionNumber, WatiTime))
                 {
@@ -92,16 +92,16 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
 
                 int FunctionNumber = 16;
-                byte[] wendu1 = new byte[40];
+                byte[] DataBuff = new byte[40];
 
-                byte[] aaa = new byte[4];
+                byte[] groupCommand = new byte[4];
                 //general
                 for (int i = 0; i < 10; i++)
                 {
-                    aaa = GenerateALLCommand(ReportTypeArry[i].SelectedIndex, ReportStartAddressArry[i].SelectedIndex, ReportAddressLenArry[i].SelectedIndex);
-                    Array.Copy(aaa, 0, wendu1, i * 4, 4);
+                    groupCommand = GenerateALLCommand(ReportTypeArry[i].SelectedIndex, ReportStartAddressArry[i].SelectedIndex, ReportAddressLenArry[i].SelectedIndex);
+                    Array.Copy(groupCommand, 0, DataBuff, i * 4, 4);
                 }
-                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, ReportInforamtion, wendu1, 20);
+                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, ReportInforamtion, DataBuff, 20);
                 SendDataToSerialPort(data);
                 if (!WaitRespondData(dev_addr, FunctionNumber, WatiTime))
                 {
@@ -125,13 +125,13 @@ namespace TALVEBEX
                 if (NotOpenPort()) return;
 
                 int FunctionNumber = 16;
-                byte[] wendu1 = new byte[2];
+                byte[] DataBuff = new byte[2];
 
                 int count = Convert.ToInt32(textBox109.Text);
 
-                wendu1[1] = (byte)(count & 0xFF);
-                wendu1[0] = (byte)(count >> 8);
-                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, PollTimeNumber, wendu1, 1);
+                DataBuff[1] = (byte)(count & 0xFF);
+                DataBuff[0] = (byte)(count >> 8);
+                byte[] data = CommandArrangeFunction(dev_addr, FunctionNumber, PollTimeNumber, DataBuff, 1);
                 SendDataToSerialPort(data);
                 if (!WaitRespondData(dev_addr, FunctionNumber, WatiTime))
                 {
@@ -1072,7 +1072,7 @@ namespace TALVEBEX
             try
             {
                 //function number-->modbus 3 read_register
-                byte[] wendu = new byte[VOLTAGE];
+                byte[] timeBytes = new byte[0x80];
                 int num1 = 0;
                 int FunctionNumber = 3;
                 byte FunNumberBute = (byte)FunctionNumber;
@@ -1083,12 +1083,12 @@ namespace TALVEBEX
                 {
                     for (int i = 0; i < response[2]; i++)
                     {
-                        wendu[num1] = response[i + 3];
+                        timeBytes[num1] = response[i + 3];
                         num1++;
                     }
-                    string data_1 = wendu[0].ToString("X2");
+                    string data_1 = timeBytes[0].ToString("X2");
                     int year = 2000 + int.Parse(data_1);
-                    label_time.Text = year.ToString() + "-" + wendu[1].ToString("X2") + "-" + wendu[2].ToString("X2") + " " + wendu[3].ToString("X2") + ":" + wendu[4].ToString("X2") + ":" + wendu[5].ToString("X2");
+                    label_time.Text = year.ToString() + "-" + timeBytes[1].ToString("X2") + "-" + timeBytes[2].ToString("X2") + " " + timeBytes[3].ToString("X2") + ":" + timeBytes[4].ToString("X2") + ":" + timeBytes[5].ToString("X2");
                 }
             }
             catch (Exception ex)

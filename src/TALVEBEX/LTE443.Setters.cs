@@ -22,7 +22,7 @@ namespace TALVEBEX
             {
                 int num = 0;                
                 int nRecicve = 0;
-                int temp = 0;
+                int lastReceiveLen = 0;
                 while (num < TimeNumber)//超时计数器
                 {
                     if ((response[0] == headAddress) && (response[1] == FucntionNumber) && (ReceiveLen == DataLen))//接收到数据
@@ -56,7 +56,7 @@ namespace TALVEBEX
                             //无接收数据
                             return false;
                         }
-                        else if (ReceiveLen == temp)
+                        else if (ReceiveLen == lastReceiveLen)
                         {
                             //接收数据中断
                             if (nRecicve++ > 5)
@@ -71,7 +71,7 @@ namespace TALVEBEX
                     }
                     System.Threading.Thread.Sleep(SerialPortWatiTime);
                     num += SerialPortWatiTime;
-                    temp = ReceiveLen;
+                    lastReceiveLen = ReceiveLen;
                 }
                 return false;
             }
